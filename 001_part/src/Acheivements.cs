@@ -289,20 +289,20 @@ public class Acheivements:MonoBehaviour
 				{
 					// These mode bits are set only in memory and are saved only when some later
 					// unlock writes the whole flag int.
-					flag[(int)AchievementIDs.ControlsInShogunMode] = true;
+					flag[(int)AchievementIDs.ControlModeMove] = true;
 				}break;
 				case ControlMode.Retro:
 				{
-					flag[(int)AchievementIDs.ControlsInAirFoxMode] = true;
+					flag[(int)AchievementIDs.ControlModeRetro] = true;
 				}break;
 				case ControlMode.Tilt:
 				{
-					flag[(int)AchievementIDs.ControlsInTiltMode] = true;
+					flag[(int)AchievementIDs.ControlModeTilt] = true;
 				}break;
 				}
-				if(flag[(int)AchievementIDs.ControlsInShogunMode]
-					&& flag[(int)AchievementIDs.ControlsInTiltMode]
-					&& flag[(int)AchievementIDs.ControlsInAirFoxMode])
+				if(flag[(int)AchievementIDs.ControlModeMove]
+					&& flag[(int)AchievementIDs.ControlModeTilt]
+					&& flag[(int)AchievementIDs.ControlModeRetro])
 					ReportAhievement(AchievementIDs.Try3ControlModes,100);
 			}break;
 		}
@@ -325,9 +325,9 @@ public class Acheivements:MonoBehaviour
 		this.AcheivementSpr.transform.localPosition = new Vector3(0,NotificationOutY,0);
 		this.AcheivementSpr.animator.MoveTo(
 			new Vector3(0,(DeviceManager.main.iPadDevice?NotificationInYiPad:NotificationInYiPhone),0),
-			ActionSetting.ParamsAnimator(NotificationMoveTime, 1,false,EaseMode.ExpOut,AnimatorEndAct.DoNothings,
+			ActionSetting.ParamsAnimator(NotificationMoveTime, 1,false,EaseMode.CubicOut,AnimatorEndAct.Nothing,
 				delegate(Animator a, AnimatorEvent e) {
-					if(e == AnimatorEvent.Finish)
+					if(e == AnimatorEvent.EndPlay)
 					{
 						StartCoroutine(waitAndDissmissNotification(NotificationStayTime));
 					}
@@ -338,9 +338,9 @@ public class Acheivements:MonoBehaviour
 	{
 		yield return new WaitForSeconds(time);
 		this.AcheivementSpr.animator.MoveTo(new Vector3(0,NotificationOutY,0),
-			ActionSetting.ParamsAnimator(NotificationMoveTime, 1,false,EaseMode.ExpOut,AnimatorEndAct.DoNothings,
+			ActionSetting.ParamsAnimator(NotificationMoveTime, 1,false,EaseMode.CubicOut,AnimatorEndAct.Nothing,
 				delegate(Animator a, AnimatorEvent e) {
-					if(e == AnimatorEvent.Finish)
+					if(e == AnimatorEvent.EndPlay)
 					{
 						// Only the slide-out finishing clears notifing, so a new unlock cannot
 						// interrupt a banner that is still moving.

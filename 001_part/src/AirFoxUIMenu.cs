@@ -157,7 +157,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				if(UIMenu.main.CurrentPageName == "Main Menu") {
 					NewsRoot.gameObject.SetActiveRecursively(true);
 					NewsBadge.transform.localPosition = new Vector3(70, 20, 0);
-					NewsBadge.animator.MoveTo(NewsBadge.transform.localPosition+new Vector3(0, 20, 0), ActionSetting.ParamsAnimator(0.5f, -1, true, EaseMode.EaseSine));
+					NewsBadge.animator.MoveTo(NewsBadge.transform.localPosition+new Vector3(0, 20, 0), ActionSetting.ParamsAnimator(0.5f, -1, true, EaseMode.CubicInOut));
 				}
 			} else {
 				if(UIMenu.main.CurrentPageName == "Main Menu") {
@@ -363,15 +363,15 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			int delta = Mathf.Abs(System.DateTime.Today.Day - PlayerPrefs.GetInt(PPPostedOnFacebook, -1));
 			PublishedToday = delta == 0 ? true : false;
 			
-			MobclixAdBannerSize admsize = Application.platform == RuntimePlatform.Android ? MobclixAdBannerSize.Standard : DeviceManager.main.iPadDevice ? MobclixAdBannerSize.iPad : MobclixAdBannerSize.Maximum;
+			MobclixAdBannerSize admsize = Application.platform == RuntimePlatform.Android ? MobclixAdBannerSize.Droid_320x50 : DeviceManager.main.iPadDevice ? MobclixAdBannerSize.iPad_728x90 : MobclixAdBannerSize.iPhone_320x50;
 			
 			var topbanner = MobclixBanner.TopCenterBanner(admsize, new MobclixAgent.HandleMobclixEvent( delegate(MobclixBannerEvent ev) {
 										
-				if(ev == MobclixBannerEvent.Appear) {
+				if(ev == MobclixBannerEvent.MobclixEventAdLoaded) {
 					isAdVisible = true;
-				} else if(ev == MobclixBannerEvent.Disappear) {
+				} else if(ev == MobclixBannerEvent.MobclixEventAdLoadFailed) {
 					isAdVisible = false;
-				} else if(ev == MobclixBannerEvent.FullScreenGone && Plain.main.isFlying == true) {
+				} else if(ev == MobclixBannerEvent.MobclixEventFullScreenAdDidDismiss && Plain.main.isFlying == true) {
 					Plain.main.PauseGame();
 					Plain.main.ResumeGame();
 				}
@@ -411,13 +411,13 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 		// screen disables itself.
 		BlackScreen.gameObject.active = true;
 		BlackScreen.SetAlpha(1);
-		BlackScreen.animator.FadeTo(0, UIMenu.main.PageChangeTime/2, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime/2, 1, false, EaseMode.None, AnimatorEndAct.Disable));
+		BlackScreen.animator.FadeTo(0, UIMenu.main.PageChangeTime/2, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime/2, 1, false, EaseMode.Linear, AnimatorEndAct.DisableGameObject));
 		
 		UpdateRankByBestScore(bestscore);
 	}
 	
 	void ShowCredits() {
-		XcodeBridge.main.ShowMessageBox(XcodeMessageType.MESSAGE, "Credits", "Developed by ExampleStudio\nProducer: Alex Doe\nProgrammer & Designer: Sam Roe\nMusic: Kim Poe", delegate(XcodeMessageResult r) {
+		XcodeBridge.main.ShowMessageBox(XcodeMessageType.OK, "Credits", "Developed by ExampleStudio\nProducer: Alex Doe\nProgrammer & Designer: Sam Roe\nMusic: Kim Poe", delegate(XcodeMessageResult r) {
 			StartCoroutine(waitAndShowCreditsAchievement());
 		});
 	}
@@ -429,21 +429,21 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	
 	void SetClassicModeEnabled(bool e) {
 		if(e) {
-			ClassicSpr.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
-			ClassicOptions.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
+			ClassicSpr.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
+			ClassicOptions.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
 		} else {
-			ClassicSpr.animator.FadeTo(0.5f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
-			ClassicOptions.animator.FadeTo(0.2f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
+			ClassicSpr.animator.FadeTo(0.5f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
+			ClassicOptions.animator.FadeTo(0.2f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
 		}
 	}
 	
 	void SetFantasyModeEnabled(bool e) {
 		if(e) {
-			FantasySpr.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
-			FantasyOptions.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
+			FantasySpr.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
+			FantasyOptions.animator.FadeTo(1.0f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
 		} else {
-			FantasySpr.animator.FadeTo(0.5f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
-			FantasyOptions.animator.FadeTo(0.2f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.None, AnimatorEndAct.None));
+			FantasySpr.animator.FadeTo(0.5f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
+			FantasyOptions.animator.FadeTo(0.2f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing));
 		}
 	}
 	
@@ -553,7 +553,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			break;
 			
 		case 110://game info
-			XcodeBridge.main.ShowMessageBox(XcodeMessageType.MESSAGE, "River Raid", "River Raid was a shooter game designed by Carol Shaw and Published by Activision in 1982 for the Atari 2600.\nRiver Raid Android is an unofficial remake to bring back the childhood memories.", null);
+			XcodeBridge.main.ShowMessageBox(XcodeMessageType.OK, "River Raid", "River Raid was a shooter game designed by Carol Shaw and Published by Activision in 1982 for the Atari 2600.\nRiver Raid Android is an unofficial remake to bring back the childhood memories.", null);
 			break;
 			
 		case 109://open news in website and mark news as readed
@@ -584,7 +584,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 					
 					GameCenterBinding.showLeaderboardWithTimeScope(GameCenterLeaderboardTimeScope.AllTime);
 				} else {
-					XcodeBridge.main.ShowMessageBox(XcodeMessageType.MESSAGE, "Game Center", "Game Center is not available.", null);
+					XcodeBridge.main.ShowMessageBox(XcodeMessageType.OK, "Game Center", "Game Center is not available.", null);
 				}
 			} else if(Application.platform == RuntimePlatform.Android) {
 				if(Swarm.main.isLoggedIn()) {
@@ -626,8 +626,8 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			break;
 			
 		case 207://reset game
-			XcodeBridge.main.ShowMessageBox(XcodeMessageType.CONFIRM, "Reset Game", "Are you sure you want to reset your River Raid progress?", delegate(XcodeMessageResult obj) {
-				if(obj == XcodeMessageResult.YES) {
+			XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "Reset Game", "Are you sure you want to reset your River Raid progress?", delegate(XcodeMessageResult obj) {
+				if(obj == XcodeMessageResult.Yes) {
 					Debug.Log("Reset...");
 					PlayerPrefs.SetInt(Plain.PPLevel, 0);
 					PlayerPrefs.SetInt(Plain.PPLife, 0);
@@ -758,8 +758,8 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			
 		case 132: //open wifi (with confirm)
 			if(GameManager.main.isTrailVersion == true) {
-				XcodeBridge.main.ShowMessageBox(XcodeMessageType.OPTION_2, "River Raid Lite", "This is a lite version of River Raid, would you like to download the full version and enjoy the Multiplayer game?", delegate(XcodeMessageResult obj) {
-					if(obj == XcodeMessageResult.B2) {
+				XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid Lite", "This is a lite version of River Raid, would you like to download the full version and enjoy the Multiplayer game?", delegate(XcodeMessageResult obj) {
+					if(obj == XcodeMessageResult.Yes) {
 						GameManager.main.OpenFullVersionAppStorePage();
 					}
 				});
@@ -779,7 +779,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 		case 141:
 			// With tilt controls, the game first goes through the Calibrate page. load_on_start
 			// carries the choice over to button 145.
-			if(OptionsWnd.main.Mode == OptionsWnd.Modes.Accelerometer)
+			if(OptionsWnd.main.Mode == ControlMode.Tilt)
 				btn_Calibrate_Start(true);
 			else
 				btn_LoadGame();
@@ -787,7 +787,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 		break;
 		
 		case 142:
-			if(OptionsWnd.main.Mode == OptionsWnd.Modes.Accelerometer)
+			if(OptionsWnd.main.Mode == ControlMode.Tilt)
 				btn_Calibrate_Start(false);
 			else
 				btn_NewGame();
@@ -803,7 +803,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				UpdateSingleplayerPage();
 				
 			} else {
-				if(OptionsWnd.main.Mode == OptionsWnd.Modes.Accelerometer)
+				if(OptionsWnd.main.Mode == ControlMode.Tilt)
 					btn_Calibrate_Start(false);
 				else
 					btn_NewGame();
@@ -818,7 +818,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				UpdateSingleplayerPage();
 				
 			} else {
-				if(OptionsWnd.main.Mode == OptionsWnd.Modes.Accelerometer)
+				if(OptionsWnd.main.Mode == ControlMode.Tilt)
 					btn_Calibrate_Start(false);
 				else
 					btn_NewGame();
@@ -898,7 +898,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				GameManager.main.GetAppStoreURL(),
 				string.Empty,
 				delegate(FacebookAgentEvent e) {
-					if(e == FacebookAgentEvent.Complete) {
+					if(e == FacebookAgentEvent.PublishSuccess) {
 						Acheivements.main.CheckAchievement(AchievementCheck.CheckFacebookUpload);
 					}
 				});
@@ -937,51 +937,51 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 		case 601:
 			// Held or moving touches steer. Lifting the finger, inside or outside the button,
 			// resets that axis.
-			if(type == UIEventEvent.TouchStationary || type == UIEventEvent.TouchMove) {
+			if(type == UIEventEvent.CButton_Touched || type == UIEventEvent.CButton_Moved) {
 				Plain.main.CMoveLeft();
 			}
 			
-			if(type == UIEventEvent.TouchUp || type == UIEventEvent.TouchUpOutside) {
+			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
 				Plain.main.CMVerticalReset();
 			}
 			break;
 			
 		case 602:
-			if(type == UIEventEvent.TouchStationary || type == UIEventEvent.TouchMove) {
+			if(type == UIEventEvent.CButton_Touched || type == UIEventEvent.CButton_Moved) {
 				Plain.main.CMoveRight();
 			}
-			if(type == UIEventEvent.TouchUp || type == UIEventEvent.TouchUpOutside) {
+			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
 				Plain.main.CMVerticalReset();
 			}
 			break;
 			
 		case 603:
-			if(type == UIEventEvent.TouchStationary || type == UIEventEvent.TouchMove) {
+			if(type == UIEventEvent.CButton_Touched || type == UIEventEvent.CButton_Moved) {
 				Plain.main.CAccelerate();
 			}
-			if(type == UIEventEvent.TouchUp || type == UIEventEvent.TouchUpOutside) {
+			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
 				Plain.main.CMHorizontalReset();
 			}
 			break;
 			
 		case 604:
-			if(type == UIEventEvent.TouchStationary || type == UIEventEvent.TouchMove) {
+			if(type == UIEventEvent.CButton_Touched || type == UIEventEvent.CButton_Moved) {
 				Plain.main.CBrake();
 			}
 			
-			if(type == UIEventEvent.TouchUp || type == UIEventEvent.TouchUpOutside) {
+			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
 				Plain.main.CMHorizontalReset();
 			}
 			break;
 			
 		case 605:
-			if(type == UIEventEvent.TouchStationary || type == UIEventEvent.TouchMove) {
+			if(type == UIEventEvent.CButton_Touched || type == UIEventEvent.CButton_Moved) {
 				// Passes the touch position for the retro-style touch control. Release detaches
 				// it.
 				Plain.main.CRetroTouch(ev.LastEventPos);
 			}
 			
-			if(type == UIEventEvent.TouchUp || type == UIEventEvent.TouchUpOutside) {
+			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
 				Plain.main.CRetroDetouch();
 			}
 			break;
@@ -1344,20 +1344,20 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	}
 	
 	public void ShowTrailMessage() {
-		XcodeBridge.main.ShowMessageBox(XcodeMessageType.OPTION_2, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult obj) {
-			if(obj == XcodeMessageResult.B2) {
+		XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult obj) {
+			if(obj == XcodeMessageResult.Yes) {
 				GameManager.main.OpenFullVersionAppStorePage();
 			}
 		});
 	}
 	
 	public void ShowTrailMessageAndCloseOnAnswer() {
-		XcodeBridge.main.ShowMessageBox(XcodeMessageType.OPTION_2, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult obj) {
+		XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult obj) {
 			// The game is closed whatever the player answers. The store opens only for the second
 			// button.
 			Plain.main.EndGameFromTrailFreeze();
 			
-			if(obj == XcodeMessageResult.B2) {
+			if(obj == XcodeMessageResult.Yes) {
 				GameManager.main.OpenFullVersionAppStorePage();
 			}
 		});
@@ -1366,7 +1366,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	public void FacebookPostClassic(int score, int area) {
 		// Posting is also refused while flying. In that case the same "network" message is shown.
 		if(Application.internetReachability == NetworkReachability.NotReachable  || Plain.main.isFlying) {
-			XcodeBridge.main.ShowMessageBox(XcodeMessageType.MESSAGE, "Network not reachable!", string.Empty, null);
+			XcodeBridge.main.ShowMessageBox(XcodeMessageType.OK, "Network not reachable!", string.Empty, null);
 			return;
 		}
 		
@@ -1377,10 +1377,10 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			"\nand my score is " + score,
 			"http://www.examplestudio.example/online_data/fb_icons/airfox_fb.jpg", GameManager.main.GetAppStoreURL(),
 			"Challenge Me", GameManager.main.GetAppStoreURL(), string.Empty, delegate(FacebookAgentEvent ev) {
-				if(ev == FacebookAgentEvent.Complete) {
-				} else if(ev == FacebookAgentEvent.Error) {
-					XcodeBridge.main.ShowMessageBox(XcodeMessageType.OPTION_1, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult obj) {
-						if(obj == XcodeMessageResult.B1) {
+				if(ev == FacebookAgentEvent.PublishSuccess) {
+				} else if(ev == FacebookAgentEvent.PublishFailed) {
+					XcodeBridge.main.ShowMessageBox(XcodeMessageType.RetryCancel, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult obj) {
+						if(obj == XcodeMessageResult.Retry) {
 							// A retry calls this method again, so the network and flying checks
 							// are run again.
 							FacebookPostClassic(score, area);
@@ -1392,7 +1392,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	
 	public void FacebookPostFantasy(int score, int area) {
 		if(Application.internetReachability == NetworkReachability.NotReachable || Plain.main.isFlying) {
-			XcodeBridge.main.ShowMessageBox(XcodeMessageType.MESSAGE, "Network not reachable!", string.Empty, null);
+			XcodeBridge.main.ShowMessageBox(XcodeMessageType.OK, "Network not reachable!", string.Empty, null);
 			return;
 		}
 		
@@ -1404,10 +1404,10 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			"http://www.examplestudio.example/online_data/fb_icons/airfoxfantasy_fb.jpg", "http://itunes.apple.com/app/id" + GameManager.main.FullVersionID,
 			"Challenge Me", "http://itunes.apple.com/app/id" + GameManager.main.FullVersionID, string.Empty,
 			delegate(FacebookAgentEvent ev) {
-				if(ev == FacebookAgentEvent.Complete) {
-				} else if(ev == FacebookAgentEvent.Error) {
-					XcodeBridge.main.ShowMessageBox(XcodeMessageType.OPTION_1, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult obj) {
-						if(obj == XcodeMessageResult.B1) {
+				if(ev == FacebookAgentEvent.PublishSuccess) {
+				} else if(ev == FacebookAgentEvent.PublishFailed) {
+					XcodeBridge.main.ShowMessageBox(XcodeMessageType.RetryCancel, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult obj) {
+						if(obj == XcodeMessageResult.Retry) {
 							FacebookPostFantasy(score, area);
 						}
 					});
@@ -1421,7 +1421,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 		string lastnews = PlayerPrefs.GetString(PPPLastNews, "2010-01-01 12:12:21");
 		URLConnection.main.RequestASyncData("http://www.examplestudio.example/online_data/news.php?job=any&appid=" + GameManager.main.AppStoreID + "&news=" + lastnews + "&device=" + (DeviceManager.main.iPadDevice?"ipad":"iphone"), 
 			delegate(URLConnectionEvent ev, string data) {
-			if(ev == URLConnectionEvent.Complete) {
+			if(ev == URLConnectionEvent.ConnectionCompleted) {
 				Debug.Log("News Responde: " + data);
 				// Any reply that starts with "yes" counts as unread news. A failed request leaves
 				// GotNews as it was.
@@ -1531,7 +1531,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				// Restoring the base size before a new pulse stops the scale animations from
 				// compounding.
 				NewHighscoreBadge.Size = badgesize;
-				NewHighscoreBadge.animator.ScaleTo(badgesize*0.9f, ActionSetting.ParamsAnimator(0.75f, -1, true, EaseMode.None));
+				NewHighscoreBadge.animator.ScaleTo(badgesize*0.9f, ActionSetting.ParamsAnimator(0.75f, -1, true, EaseMode.Linear));
 			} else {
 				NewHighscoreBadge.Visible = false;
 				NewHighscoreBadge.animator.StopAll();

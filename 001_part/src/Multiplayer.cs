@@ -335,7 +335,7 @@ public class Multiplayer : MonoBehaviour {
 		if(main.OtherPlayer.isAlive){
 		switch(e)
 			{
-			case EnemyEvent.Destroyed:
+			case EnemyEvent.Destroy:
 				myNetwork.RPC("_recieve_DestroyEenemy" , RPCMode.Others , t.IndexInPool , (int)t.Type);
 				break;
 			case EnemyEvent.BeginMove:

@@ -76,8 +76,8 @@ public class OptionsWnd : MonoBehaviour {
 	{
 		_isOpened = true;
 		_isOut = false;
-		this.RootAnimator.MoveTo(new Vector3(OpenedX , 0 , RootZ) , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.InOut));
-		this.ArrowObj.animator.RotateZTo(180 , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.InOut));
+		this.RootAnimator.MoveTo(new Vector3(OpenedX , 0 , RootZ) , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicInOut));
+		this.ArrowObj.animator.RotateZTo(180 , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicInOut));
 	}
 	
 	public void ViewClosed()
@@ -87,8 +87,8 @@ public class OptionsWnd : MonoBehaviour {
 		RootAnimator.gameObject.SetActiveRecursively(true);
 		if(!GameManager.main.isTrailVersion)FullVersionBtn.gameObject.SetActiveRecursively(false);
 		this.updateOptionsState();
-		this.RootAnimator.MoveTo(new Vector3(ClosedX , 0 , RootZ) , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.InOut));
-		this.ArrowObj.animator.RotateZTo(0 , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.InOut));
+		this.RootAnimator.MoveTo(new Vector3(ClosedX , 0 , RootZ) , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicInOut));
+		this.ArrowObj.animator.RotateZTo(0 , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicInOut));
 	}
 	
 	public void ViewOut()
@@ -97,8 +97,8 @@ public class OptionsWnd : MonoBehaviour {
 		_isOut = true;
 		// Dismiss at the end of the move hides the panel once it is out of view. ViewClosed
 		// reactivates it.
-		this.RootAnimator.MoveTo(new Vector3(OutViewX , 0 , RootZ) , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.InOut,AnimatorEndAct.Dismiss));
-		this.ArrowObj.animator.RotateZTo(0 , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.Out));
+		this.RootAnimator.MoveTo(new Vector3(OutViewX , 0 , RootZ) , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicInOut,AnimatorEndAct.DisableGameObject));
+		this.ArrowObj.animator.RotateZTo(0 , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicOut));
 	}
 	
 	private void updateOptionsState()
@@ -139,13 +139,13 @@ public class OptionsWnd : MonoBehaviour {
 			// Unmuting also restores master volume, in case it was lowered elsewhere.
 			SoundManager.main.MasterVolume = 1;
 			SoundManager.main.MusicVolume = 1;
-			SoundManager.main.PlayMusic();
-			MuteObj.animator.MoveTo(UnMutePos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.Out));
+			SoundManager.main.PlayMusic(0);
+			MuteObj.animator.MoveTo(UnMutePos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicOut));
 		}else{
 			SoundManager.main.Mute = false;
 			SoundManager.main.MusicVolume = 0;
-			SoundManager.main.StopMusic();
-			MuteObj.animator.MoveTo(MutePos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.Out));
+			SoundManager.main.StopMusic(0);
+			MuteObj.animator.MoveTo(MutePos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicOut));
 		}
 		SoundManager.main.SaveSoundSettings();
 	}
@@ -157,11 +157,11 @@ public class OptionsWnd : MonoBehaviour {
 			SoundManager.main.Mute = false;
 			SoundManager.main.MasterVolume = 1;
 			SoundManager.main.SFXVolume = 1;
-			SFXObj.animator.MoveTo(UnMutFXPos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.Out));
+			SFXObj.animator.MoveTo(UnMutFXPos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicOut));
 		}else{
 			SoundManager.main.Mute = false;
 			SoundManager.main.SFXVolume = 0;
-			SFXObj.animator.MoveTo(MuteFXPos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.Out));
+			SFXObj.animator.MoveTo(MuteFXPos , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicOut));
 		}
 		SoundManager.main.SaveSoundSettings();
 	}

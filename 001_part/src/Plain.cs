@@ -240,7 +240,7 @@ public class Plain : MonoBehaviour
         // passed on but not used by either handler.
         FingerManager.main.OnScreenTouchEvent += (TouchEvent e, TouchData t) =>
         {
-            if (e == TouchEvent.Began) this.handleTouch(t.World2DPos, t.ID);
+            if (e == TouchEvent.Touched) this.handleTouch(t.World2DPos, t.ID);
             else if (e == TouchEvent.Detouched) this.handleDetouch(t.World2DPos, t.ID);
         };
         
@@ -325,7 +325,7 @@ public class Plain : MonoBehaviour
         if (pos.y - ParentMove.localPosition.y < 200f)
         {
             
-            if (OptionsWnd.main.Mode == ControlMode.Accel)
+            if (OptionsWnd.main.Mode == ControlMode.Tilt)
             {
                 this.firing = true;
             }
@@ -354,7 +354,7 @@ public class Plain : MonoBehaviour
         if (UIMenu.main.isMenuOpen)
             return;
         if (this.firing) {
-            if (OptionsWnd.main.Mode == ControlMode.Accel)
+            if (OptionsWnd.main.Mode == ControlMode.Tilt)
             {
                 this.firing = false;
             }
@@ -447,10 +447,10 @@ public class Plain : MonoBehaviour
                 this.PlainSprite.VertexColor = this._makeInvert(this.FantasyColors[Random.Range(0, this.FantasyColors.Length)]);
             else
                 this.PlainSprite.animator.VertexColorTo(this._makeInvert(this.FantasyColors[Random.Range(0, this.FantasyColors.Length)]),
-                ActionSetting.ParamsAnimator(FantasyColorsLerpTime, 1, false, EaseMode.InQuart, AnimatorEndAct.Destroy,
+                ActionSetting.ParamsAnimator(FantasyColorsLerpTime, 1, false, EaseMode.CubicIn, AnimatorEndAct.Nothing,
                 (Animator anim, AnimatorEvent ev) => 
                 {
-                    if (ev == AnimatorEvent.OnEnd)
+                    if (ev == AnimatorEvent.EndPlay)
                         this.StartCoroutine(waitAndRecolor());
                 }));
             
@@ -591,7 +591,7 @@ public class Plain : MonoBehaviour
     {
         this.sx = this.sy = 0f;
         this.ControlRetroHandle.animator.MoveTo(new Vector3(0,0,-0.1f),
-            ActionSetting.ParamsAnimator(0.25f, 1, false, EaseMode.OutQuart));
+            ActionSetting.ParamsAnimator(0.25f, 1, false, EaseMode.CubicOut));
     }
     
     private void updateFrameWithVerticalMove()
@@ -644,7 +644,7 @@ public class Plain : MonoBehaviour
                     this.IceMaterials[i].color = this._makeInvert(this.PlainSprite.VertexColor);
                 }
             }
-            if (OptionsWnd.main.Mode == ControlMode.Accel)
+            if (OptionsWnd.main.Mode == ControlMode.Tilt)
             {
                 // Tilt is clamped to ±MaxClamp and normalized to -1..1. Either MaxClamp component
                 // being 0 would divide by zero.
@@ -847,7 +847,7 @@ public class Plain : MonoBehaviour
     
     public void ResumeGameFromTrailFreeze()
     {
-        XcodeBridge.main.ShowMessageBox(XcodeMessageType.Full, "Enjoy it !");
+        XcodeBridge.main.ShowMessageBox(XcodeMessageType.OK, "Enjoy it !", string.Empty, null);
         for (int i = 0 ;i < this.IceMaterials.Length; i++)
         {
             this.IceMaterials[i].color = new Color (0.5f, 0.5f, 0.5f, 1);
@@ -933,10 +933,10 @@ public class Plain : MonoBehaviour
                     this.PlayCrashSound();
                     this.PlainSprite.SetAlpha(1f);
                     this.PlainSprite.animator.FadeTo(0,
-                        ActionSetting.ParamsAnimator(0.05f, 32, true, EaseMode.OutSine, AnimatorEndAct.Destroy,
+                        ActionSetting.ParamsAnimator(0.05f, 32, true, EaseMode.CubicOut, AnimatorEndAct.Nothing,
                     (Animator a, AnimatorEvent e) => 
                     {
-                        if (e == AnimatorEvent.OnEnd)
+                        if (e == AnimatorEvent.EndPlay)
                         {
                             this.feul = this.MaxFeul;
                             this.refreshing = false;
@@ -1016,10 +1016,10 @@ public class Plain : MonoBehaviour
             this.MyTransform.localPosition.y + this.getStartPositionXForCurrentMap().y, 
             this.MyTransform.localPosition.z);
         this.ParentAnimator.MoveTo(new Vector3 (0, p.y, -50f), 
-            ActionSetting.ParamsGOAnimator(RestartAnimTime, 1, false, EaseMode.InQuart, AnimatorEndAct.Destroy,
+            ActionSetting.ParamsGOAnimator(RestartAnimTime, 1, false, EaseMode.CubicIn, AnimatorEndAct.Nothing,
             (GOAnimator a, AnimatorEvent e) => 
             {
-                if (e == AnimatorEvent.OnEnd)
+                if (e == AnimatorEvent.EndPlay)
                 {
                     this.PlainSprite.Visible = true;
                     state = PlainState.ReadyToFly;

@@ -26,7 +26,7 @@ public class Scroller : MonoBehaviour {
 			
 			switch(e)
 			{
-			case TouchEvent.Down:
+			case TouchEvent.Touched:
 				// A new drag cannot start while the return animation is running.
 				if(reseting)
 					break;
@@ -34,7 +34,7 @@ public class Scroller : MonoBehaviour {
 				touched = true;
 				break;
 			
-			case TouchEvent.Up:
+			case TouchEvent.Detouched:
 				if(touched)
 				{
 					ResetScroll();
@@ -42,7 +42,7 @@ public class Scroller : MonoBehaviour {
 				}
 				break;
 			
-			case TouchEvent.Move:
+			case TouchEvent.Moved:
 				//update touch value
 				if(touched)
 				{
@@ -64,10 +64,10 @@ public class Scroller : MonoBehaviour {
 	{
 		reseting = true;
 		touch_value = 0;
-		RootHandle.MoveTo(DefaultPosition, StayTime, ActionSetting.ParamsGOAnimator(ReturnDuration, 1, true, EaseMode.EaseOutQuad, AnimatorEndAct.Loop,
+		RootHandle.MoveTo(DefaultPosition, StayTime, ActionSetting.ParamsGOAnimator(ReturnDuration, 1, true, EaseMode.CubicOut, AnimatorEndAct.Nothing,
 				
 				delegate(GOAnimator a, AnimatorEvent e) {
-					if(e == AnimatorEvent.End)
+					if(e == AnimatorEvent.EndPlay)
 					{
 						// Dragging is blocked until the return animation reports End.
 						reseting = false;

@@ -169,8 +169,8 @@ public class Shadow : MonoBehaviour {
 		ShadowPlain.SetAlpha(1);
 		// The bullet stays hidden while the plane flashes, and comes back with full alpha when the
 		// fade ends.
-		ShadowPlain.animator.FadeTo(0, ActionSetting.ParamsAnimator(0.05f, 32, true, EaseMode.EaseOutQuad, AnimatorEndAct.Do, delegate(Animator a, AnimatorEvent e) {
-			if(e == AnimatorEvent.End)
+		ShadowPlain.animator.FadeTo(0, ActionSetting.ParamsAnimator(0.05f, 32, true, EaseMode.CubicOut, AnimatorEndAct.Nothing, delegate(Animator a, AnimatorEvent e) {
+			if(e == AnimatorEvent.EndPlay)
 			{
 				Bullet.Visible = true;
 				ShadowPlain.SetAlpha(1);

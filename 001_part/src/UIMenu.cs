@@ -225,17 +225,17 @@ public class UIMenu : MonoBehaviour {
         // Alpha is reset to 0 so the title always fades in from transparent, even if a hide fade
         // is still running.
         GameTitle.SetAlpha(0f);
-        GameTitle.animator.FadeTo(1f,ActionSetting.ParamsAnimator(PageChangeTime,1,false,EaseMode.Ease,AnimatorEndAct.NONE,null));
+        GameTitle.animator.FadeTo(1f,ActionSetting.ParamsAnimator(PageChangeTime,1,false,EaseMode.CubicInOut,AnimatorEndAct.Nothing,null));
         // Target y is TitleYFull, except on trial builds or Android. There it is TitleYLitePad on
         // iPad devices and TitleYLite elsewhere, for example 180 with the defaults.
-        GameTitle.animator.MoveTo(new Vector3(35f, (GameManager.main.isTrailVersion || Application.platform == RuntimePlatform.Android) ? (DeviceManager.main.iPadDevice ? TitleYLitePad : TitleYLite) : TitleYFull,0f),ActionSetting.ParamsAnimator(PageChangeTime,1,false,EaseMode.EaseOut,AnimatorEndAct.NONE,null));
+        GameTitle.animator.MoveTo(new Vector3(35f, (GameManager.main.isTrailVersion || Application.platform == RuntimePlatform.Android) ? (DeviceManager.main.iPadDevice ? TitleYLitePad : TitleYLite) : TitleYFull,0f),ActionSetting.ParamsAnimator(PageChangeTime,1,false,EaseMode.CubicOut,AnimatorEndAct.Nothing,null));
     }
 
     public void HideTitle() {
         title_visible = false;
         // DISABLE switches the title off once the fade to 0 and the move to y 500 have both ended.
-        GameTitle.animator.FadeTo(0f,ActionSetting.ParamsAnimator(PageChangeTime,1,false,EaseMode.EaseOut,AnimatorEndAct.DISABLE,null));
-        GameTitle.animator.MoveTo(new Vector3(35f, 500f, 0f), ActionSetting.ParamsAnimator(PageChangeTime, 1, false, EaseMode.EaseOut, AnimatorEndAct.DISABLE, null));
+        GameTitle.animator.FadeTo(0f,ActionSetting.ParamsAnimator(PageChangeTime,1,false,EaseMode.CubicOut,AnimatorEndAct.DisableGameObject,null));
+        GameTitle.animator.MoveTo(new Vector3(35f, 500f, 0f), ActionSetting.ParamsAnimator(PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.DisableGameObject, null));
     }
 
     public void CloseMenu() {
@@ -248,7 +248,7 @@ public class UIMenu : MonoBehaviour {
 		HideTitleText();
         // When the fade ends, handleBackgroundDisapear detaches MenuRoot, but only if the menu is
         // still closed.
-        MenuBackground.animator.FadeTo(0f, ActionSetting.ParamsAnimator(0.5f,1,false,EaseMode.Ease,AnimatorEndAct.DISABLE, handleBackgroundDisapear));
+        MenuBackground.animator.FadeTo(0f, ActionSetting.ParamsAnimator(0.5f,1,false,EaseMode.CubicInOut,AnimatorEndAct.DisableGameObject, handleBackgroundDisapear));
         if (usermenu != null){
             usermenu.OnMenuClosed();
         }
@@ -278,7 +278,7 @@ public class UIMenu : MonoBehaviour {
 		if (TitleTextShadow)	 TitleTextShadow.gameObject.active = true;
 
         MenuBackground.gameObject.SetActiveRecursively(true);
-        MenuBackground.animator.FadeTo(1f, ActionSetting.ParamsAnimator(0.5f,1,false,EaseMode.EaseOut,AnimatorEndAct.NONE,null));
+        MenuBackground.animator.FadeTo(1f, ActionSetting.ParamsAnimator(0.5f,1,false,EaseMode.CubicOut,AnimatorEndAct.Nothing,null));
 
         if (usermenu != null){
             usermenu.OnMenuOpened();
@@ -293,7 +293,7 @@ public class UIMenu : MonoBehaviour {
     void handleBackgroundDisapear(Animator a, AnimatorEvent e) {
         // Guards against a reopen while the backdrop was fading out, which would otherwise leave
         // an open menu detached.
-        if (e == AnimatorEvent.END && !isMenuOpen) {
+        if (e == AnimatorEvent.EndPlay && !isMenuOpen) {
             MenuRoot.transform.parent = null;
         }
     }
@@ -319,7 +319,7 @@ public class MenuAnimatorFade : MenuPageAnimator {
                 page.Elements[i].collider.isTrigger = true;
             page.Elements[i].gameObject.SetActiveRecursively(true);
             page.Elements[i].gameObject.layer = page.layer[i];
-            page.Elements[i].animator.FadeTo(page.def_alpha[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.EaseOut, AnimatorEndAct.NONE, null));
+            page.Elements[i].animator.FadeTo(page.def_alpha[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
         }
     }
 
@@ -328,7 +328,7 @@ public class MenuAnimatorFade : MenuPageAnimator {
             if (page.Elements[i].collider != null)
                 page.Elements[i].collider.isTrigger = false;
             // Elements keep their layer until the fade ends; DISABLE then switches them off.
-            page.Elements[i].animator.FadeTo(0f, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.Ease, AnimatorEndAct.DISABLE, null));
+            page.Elements[i].animator.FadeTo(0f, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicInOut, AnimatorEndAct.DisableGameObject, null));
         }
     }
 
@@ -348,14 +348,14 @@ public class MenuAnimatorScale : MenuPageAnimator {
         for (int i = 0; i < page.Elements.Length; i++) {
             page.Elements[i].gameObject.SetActiveRecursively(true);
             page.Elements[i].gameObject.layer = page.layer[i];
-            page.Elements[i].animator.ScaleTo(page.def_size[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false,EaseMode.EaseOut,AnimatorEndAct.NONE,null));
+            page.Elements[i].animator.ScaleTo(page.def_size[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false,EaseMode.CubicOut,AnimatorEndAct.Nothing,null));
         }
     }
 
     public override void HideElements(MenuPage page) {
         for (int i = 0; i < page.Elements.Length; i++) {
             page.Elements[i].gameObject.layer = 0;
-            page.Elements[i].animator.ScaleTo(Vector2.zero, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.Ease, AnimatorEndAct.DISABLE, null));
+            page.Elements[i].animator.ScaleTo(Vector2.zero, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicInOut, AnimatorEndAct.DisableGameObject, null));
         }
     }
 
@@ -378,7 +378,7 @@ public class MenuAnimatorMove : MenuPageAnimator {
                 page.Elements[i].collider.isTrigger = true;
             page.Elements[i].gameObject.SetActiveRecursively(true);
             page.Elements[i].gameObject.layer = page.layer[i];
-            page.Elements[i].animator.MoveTo(page.def_pos[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.EaseOut, AnimatorEndAct.NONE, null));
+            page.Elements[i].animator.MoveTo(page.def_pos[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
         }
     }
 
@@ -392,7 +392,7 @@ public class MenuAnimatorMove : MenuPageAnimator {
             // or -700 with the default. An element at x 0 goes to a random side.
             sign = page.def_pos[i].x > 0f ? 1 : (page.def_pos[i].x < 0f) ? -1 : (Random.value < 0.5f ? 1 : -1);
             page.Elements[i].gameObject.layer = 0;
-            page.Elements[i].animator.MoveTo(new Vector3(sign * UIMenu.main.SafeDeltaX, y, z), ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.Ease, AnimatorEndAct.DISABLE, null));
+            page.Elements[i].animator.MoveTo(new Vector3(sign * UIMenu.main.SafeDeltaX, y, z), ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicInOut, AnimatorEndAct.DisableGameObject, null));
         }
     }
 
@@ -426,7 +426,7 @@ public class MenuAnimatorMoveH : MenuPageAnimator {
                 page.Elements[i].collider.isTrigger = true;
             page.Elements[i].gameObject.SetActiveRecursively(true);
             page.Elements[i].gameObject.layer = page.layer[i];
-            page.Elements[i].animator.MoveTo(page.def_pos[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.EaseOut, AnimatorEndAct.NONE, null));
+            page.Elements[i].animator.MoveTo(page.def_pos[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
         }
     }
 
@@ -437,7 +437,7 @@ public class MenuAnimatorMoveH : MenuPageAnimator {
             x = page.def_pos[i].x;
             z = page.def_pos[i].z;
             sign = -1;
-            page.Elements[i].animator.MoveTo(new Vector3(x, sign * UIMenu.main.SafeDeltaX, z), ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.Ease, AnimatorEndAct.DISABLE, null));
+            page.Elements[i].animator.MoveTo(new Vector3(x, sign * UIMenu.main.SafeDeltaX, z), ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicInOut, AnimatorEndAct.DisableGameObject, null));
         }
     }
 
@@ -462,18 +462,18 @@ public class MenuAnimatorScaleFade : MenuPageAnimator {
         for (int i = 0; i < page.Elements.Length; i++) {
             page.Elements[i].gameObject.SetActiveRecursively(true);
             page.Elements[i].gameObject.layer = page.layer[i];
-            page.Elements[i].animator.FadeTo(page.def_alpha[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.EaseOut, AnimatorEndAct.NONE, null));
-            page.Elements[i].animator.ScaleTo(page.def_size[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.EaseOut, AnimatorEndAct.NONE, null));
+            page.Elements[i].animator.FadeTo(page.def_alpha[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
+            page.Elements[i].animator.ScaleTo(page.def_size[i], ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
         }
     }
 
     public override void HideElements(MenuPage page) {
         for (int i = 0; i < page.Elements.Length; i++) {
             page.Elements[i].gameObject.layer = 0;
-            page.Elements[i].animator.FadeTo(0f, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.EaseOut, AnimatorEndAct.NONE, null));
+            page.Elements[i].animator.FadeTo(0f, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
             // The scale runs 0.1 s longer than the fade. Its DISABLE therefore fires only after
             // the fade has finished.
-            page.Elements[i].animator.ScaleTo(Vector2.zero, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime + 0.1f, 1, false, EaseMode.Ease, AnimatorEndAct.DISABLE, null));
+            page.Elements[i].animator.ScaleTo(Vector2.zero, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime + 0.1f, 1, false, EaseMode.CubicInOut, AnimatorEndAct.DisableGameObject, null));
         }
     }
     public override void ForceHideElements(MenuPage page) {

@@ -85,7 +85,7 @@ public struct ActionSetting
 		return a;
 	}
 	
-	public static ActionSetting ParamsAnimator(float dur, int pc, bool pp, EaseMode em, AnimatorEndAct end, HandleAnimatorEvent handle)
+	public static ActionSetting ParamsAnimator(float dur, int pc, bool pp, EaseMode em = EaseMode.Linear, AnimatorEndAct end = AnimatorEndAct.Nothing, HandleAnimatorEvent handle = null)
 	{
 		ActionSetting a;
 		a.playing = false;

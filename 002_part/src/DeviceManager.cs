@@ -74,7 +74,7 @@ public class DeviceManager : MonoBehaviour
     /// </summary>
     private void RotateUnityScreen()
     {
-        if(Orientation==iPhoneOrientationGalvelio.LandscapeLeftAndRight)
+        if(Orientation==iPhoneOrientationGalvelio.Landscape)
         {
             // Check for Left/Right Rotation
             if (Input.deviceOrientation == DeviceOrientation.LandscapeLeft && Screen.orientation != ScreenOrientation.LandscapeLeft)
@@ -107,7 +107,7 @@ public class DeviceManager : MonoBehaviour
     /// </summary>
     public void FlipScreen()
     {
-        if (Orientation == iPhoneOrientationGalvelio.LandscapeLeftAndRight)
+        if (Orientation == iPhoneOrientationGalvelio.Landscape)
         {
             // Check for flip
             if (Screen.orientation == ScreenOrientation.LandscapeRight)

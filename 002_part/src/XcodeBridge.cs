@@ -407,7 +407,7 @@ public class XcodeBridge : MonoBehaviour {
                 {
                     case XcodeMessageType.Custom:
                         // Index 0 is button one, 1 is button two, and any other value is cancel.
-                        xres = (result == 0 ? XcodeMessageResult.ButtonOne : (result == 1 ? XcodeMessageResult.ButtonTwo : XcodeMessageResult.CancelButton));             
+                        xres = (result == 0 ? XcodeMessageResult.CustomButton1 : (result == 1 ? XcodeMessageResult.CustomButton2 : XcodeMessageResult.CustomCancel));             
                         break;
                     case XcodeMessageType.YesNo:
                         xres = (result == 0 ? XcodeMessageResult.No : XcodeMessageResult.Yes);
@@ -436,7 +436,7 @@ public class XcodeBridge : MonoBehaviour {
                     case XcodeMessageType.CustomWithInput:
                         // For input dialogs index 0 is cancel, unlike plain custom dialogs where 0
                         // is button one.
-                        xres = (result == 0 ? XcodeMessageResult.input_CanceButtel : (result == 1 ? XcodeMessageResult.input_ButtonOne : XcodeMessageResult.input_ButtonTwo));
+                        xres = (result == 0 ? XcodeMessageResult.WithTextCancel : (result == 1 ? XcodeMessageResult.WithTextButton1 : XcodeMessageResult.WithTextButton2));
                         break;
                     default:
                         // Unmapped types pass the raw index through as the enum value.

@@ -1,0 +1,70 @@
+// Stand-in for the Unity engine (not the engine itself): MonoBehaviour and coroutines. Messages
+// (Awake, Start, Update, ...) are found by name at any access level; a coroutine runs to its first
+// yield at once and is resumed by the frame loop (null: next frame; WaitForSeconds: scaled time;
+// WaitForFixedUpdate: after the next FixedUpdate; WWW: when done; a Coroutine or IEnumerator: when
+// that one has finished).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool m_started;
+		/// <summary>OnEnable has been sent and OnDisable not yet.</summary>
+		internal bool m_running;
+
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+
+		/// <summary>Starts the method by name; only such coroutines can be stopped by StopCoroutine(name).</summary>
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = Engine.FindMethod(GetType(), methodName);
+			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
+			IEnumerator e = (IEnumerator)m.Invoke(this, args);
+			return Engine.StartCoroutine(this, e, methodName);
+		}
+
+		/// <summary>Stops only the coroutines started on this behaviour by that method name.</summary>
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float m_Seconds;
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	/// <summary>What StartCoroutine returns; `yield return` it to wait until it has finished.</summary>
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal string methodName;
+		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal object waitingFor;
+		internal int yieldFrame;
+		internal float resumeTime;
+		internal bool done;
+
+		internal Coroutine() { }
+	}
+}

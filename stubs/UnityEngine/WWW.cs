@@ -1,0 +1,87 @@
+// Stand-in for the Unity engine (not the engine itself): WWW does a real HTTP GET with
+// System.Net.Http, through the proxy named by the http_proxy environment variable when it is set.
+using System;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public sealed class WWW : IDisposable
+	{
+		readonly string m_url;
+		readonly Task<Result> m_task;
+		Texture2D m_texture;
+
+		sealed class Result { public byte[] bytes = new byte[0]; public string error; }
+
+		public WWW(string url)
+		{
+			m_url = url;
+			m_task = Fetch(url);
+		}
+
+		public string url { get { return m_url; } }
+		public bool isDone { get { return m_task.IsCompleted; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+
+		/// <summary>Null when the download succeeded; the failure otherwise (e.g. "404 Not Found").</summary>
+		public string error { get { return isDone ? m_task.Result.error : null; } }
+		public byte[] bytes { get { return isDone ? m_task.Result.bytes : new byte[0]; } }
+		public string text { get { return isDone ? Encoding.UTF8.GetString(m_task.Result.bytes) : string.Empty; } }
+
+		/// <summary>A placeholder texture of the downloaded image's size (8x8 when it is not a PNG or JPEG).</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				if (m_texture == null)
+				{
+					m_texture = new Texture2D(8, 8);
+					if (isDone) m_texture.LoadImage(m_task.Result.bytes);
+				}
+				return m_texture;
+			}
+		}
+
+		public void Dispose() { }
+
+		static async Task<Result> Fetch(string url)
+		{
+			Result r = new Result();
+			try
+			{
+				using (HttpClient client = MakeClient())
+				using (HttpResponseMessage resp = await client.GetAsync(url).ConfigureAwait(false))
+				{
+					r.bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					if (!resp.IsSuccessStatusCode) r.error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				Exception inner = e;
+				while (inner.InnerException != null) inner = inner.InnerException;
+				r.error = inner.Message;
+			}
+			return r;
+		}
+
+		static HttpClient MakeClient()
+		{
+			HttpClientHandler handler = new HttpClientHandler();
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
+			if (string.IsNullOrEmpty(proxy)) proxy = Environment.GetEnvironmentVariable("HTTP_PROXY");
+			if (!string.IsNullOrEmpty(proxy))
+			{
+				if (!proxy.Contains("://")) proxy = "http://" + proxy;
+				handler.Proxy = new WebProxy(new Uri(proxy));
+				handler.UseProxy = true;
+			}
+			HttpClient client = new HttpClient(handler, true);
+			client.Timeout = TimeSpan.FromSeconds(30);
+			return client;
+		}
+	}
+}
