@@ -13,12 +13,15 @@ public class InAppStore : MonoBehaviour {
 	
 	
 	public static void __request_product() {
+		Billing.RequestProducts();
 	}
 	
 	public static void __add_product_identifier(string str) {
+		Billing.AddProductIdentifier(str);
 	}
 	
 	public static void __buy_product_by_index(int index) {
+		Billing.BuyProductByIndex(index);
 	}
 	
 	private static InAppStore _refrence;

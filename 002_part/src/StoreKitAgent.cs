@@ -19,7 +19,7 @@ public class StoreKitAgent : MonoBehaviour {
 	}
 	
 	public void BuyProduct(string title, int index) {
-		
+		Billing.BuyStoreKitProduct(title, index);
 	}
 	
 	/// <summary>

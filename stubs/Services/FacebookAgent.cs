@@ -4,7 +4,7 @@
 // it answer PublishFailed instead, with LastError saying why.
 using UnityEngine;
 
-public class FacebookAgent
+public class FacebookAgent : MonoBehaviour
 {
 	public delegate void HandleFacebookEvent(FacebookAgentEvent ev);
 	
@@ -19,8 +19,9 @@ public class FacebookAgent
 	
 	public static FacebookAgent main {
 		get {
+			// Kept on an object of its own, as the plug-in does, so a new scene gets a new one.
 			if(refrence == null)
-				refrence = new FacebookAgent();
+				refrence = new GameObject("FacebookAgent").AddComponent(typeof(FacebookAgent)) as FacebookAgent;
 			return refrence;
 		}
 	}

@@ -22,7 +22,7 @@ public class MobclixBanner
 	}
 }
 
-public class MobclixAgent
+public class MobclixAgent : MonoBehaviour
 {
 	public delegate void HandleMobclixEvent(MobclixBannerEvent ev);
 	
@@ -32,8 +32,9 @@ public class MobclixAgent
 	
 	public static MobclixAgent main {
 		get {
+			// Kept on an object of its own, as the plug-in does, so a new scene gets a new one.
 			if(refrence == null)
-				refrence = new MobclixAgent();
+				refrence = new GameObject("MobclixAgent").AddComponent(typeof(MobclixAgent)) as MobclixAgent;
 			return refrence;
 		}
 	}

@@ -1,11 +1,11 @@
 // Stands in for Swarm, the outside Android plug-in of the Swarm game service (dashboard,
-// leaderboards, sign-in). Nothing in the scene makes it: main is made the first time it is asked
-// for. It prints what it is asked to show and answers through OnSwarmEvent. No Swarm account can
-// sign in here, so initSwarm turns Swarm on and shows its sign-in screen, and no one is ever
-// logged in: a score sent then is not taken (SubmitFailed).
+// leaderboards, sign-in). Nothing in the scene makes it: main is made, on an object of its own,
+// the first time it is asked for. It prints what it is asked to show and answers through OnSwarmEvent. initSwarm turns Swarm on
+// and signs the device's player in as a guest (LoggedIn); a score sent then is taken (SubmitSuccess),
+// and one sent before is not (SubmitFailed). Nothing leaves this machine.
 using UnityEngine;
 
-public class Swarm
+public class Swarm : MonoBehaviour
 {
 	public delegate void HandleSwarmEvent(SwarmEvent ev, string data);
 	
@@ -13,30 +13,35 @@ public class Swarm
 	
 	static Swarm refrence;
 	
-	bool enabled;
+	bool swarmEnabled;
+	bool loggedIn;
 	
 	public static Swarm main {
 		get {
+			// Kept on an object of its own, as the plug-in does, so a new scene gets a new one.
 			if(refrence == null)
-				refrence = new Swarm();
+				refrence = new GameObject("Swarm").AddComponent(typeof(Swarm)) as Swarm;
 			return refrence;
 		}
 	}
 	
 	public void initSwarm()
 	{
-		enabled = true;
-		UnityPlayer.Print("Swarm: sign-in screen shown");
+		swarmEnabled = true;
+		loggedIn = true;
+		UnityPlayer.Print("Swarm: signed in as guest");
+		if(OnSwarmEvent != null)
+			OnSwarmEvent(SwarmEvent.LoggedIn, "guest");
 	}
 	
 	public bool isEnabled()
 	{
-		return enabled;
+		return swarmEnabled;
 	}
 	
 	public bool isLoggedIn()
 	{
-		return false;
+		return loggedIn;
 	}
 	
 	public void ShowDashboard()
@@ -50,13 +55,13 @@ public class Swarm
 	}
 	
 	/// <summary>
-	/// Sends a score to the Swarm leaderboard with this id. With no one logged in it is not taken:
-	/// OnSwarmEvent gets SubmitFailed, with "leaderboard:score" as data.
+	/// Sends a score to the Swarm leaderboard with this id: OnSwarmEvent gets SubmitSuccess, or
+	/// SubmitFailed with no one logged in, with "leaderboard:score" as data.
 	/// </summary>
 	public void SubmitScore(int leaderboardId, long value)
 	{
-		UnityPlayer.Print("Swarm: score " + value + " for leaderboard " + leaderboardId + " not sent (not logged in)");
+		UnityPlayer.Print("Swarm: score " + value + " for leaderboard " + leaderboardId + (loggedIn ? " sent" : " not sent (not logged in)"));
 		if(OnSwarmEvent != null)
-			OnSwarmEvent(SwarmEvent.SubmitFailed, leaderboardId + ":" + value);
+			OnSwarmEvent(loggedIn ? SwarmEvent.SubmitSuccess : SwarmEvent.SubmitFailed, leaderboardId + ":" + value);
 	}
 }

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic;
 		internal Type m_type;
@@ -35,51 +35,31 @@ namespace UnityEngine
 			return t;
 		}
 
-		public void Call(string methodName, params object[] args) { Invoke(methodName, args, false); }
-		public T Call<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, args, false)); }
-		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args, true); }
-		public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, args, true)); }
+		/// <summary>Calls the method of that name whose parameters take the arguments.</summary>
+		public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { return Result<T>(Invoke(methodName, args)); }
+		/// <summary>A static field or property of the class.</summary>
+		public T GetStatic<T>(string fieldName) { return Result<T>(GetStatic(fieldName)); }
 
-		public T Get<T>(string fieldName) { return Result<T>(GetMember(fieldName, false)); }
-		public T GetStatic<T>(string fieldName) { return Result<T>(GetMember(fieldName, true)); }
-		public void Set<T>(string fieldName, T val) { SetMember(fieldName, val, false); }
-		public void SetStatic<T>(string fieldName, T val) { SetMember(fieldName, val, true); }
-
-		public void Dispose() { }
-
-		object Invoke(string methodName, object[] args, bool isStatic)
+		object Invoke(string methodName, object[] args)
 		{
 			args = Unwrap(args ?? new object[0]);
-			BindingFlags flags = Any | (isStatic ? BindingFlags.Static : BindingFlags.Instance | BindingFlags.Static);
-			foreach (MethodInfo m in m_type.GetMethods(flags))
+			foreach (MethodInfo m in m_type.GetMethods(BindingFlags.Instance | BindingFlags.Static | Any))
 			{
-				if (m.Name != methodName) continue;
 				object[] call;
-				if (!Fit(m.GetParameters(), args, out call)) continue;
+				if (m.Name != methodName || !Fit(m.GetParameters(), args, out call)) continue;
 				try { return m.Invoke(m.IsStatic ? null : m_instance, call); }
 				catch (TargetInvocationException e) { throw e.InnerException ?? e; }
 			}
 			throw new Exception("java.lang.NoSuchMethodError: no method with name='" + methodName + "' taking " + args.Length + " argument(s) in class " + m_type.FullName);
 		}
 
-		object GetMember(string name, bool isStatic)
+		object GetStatic(string name)
 		{
-			BindingFlags flags = Any | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
-			FieldInfo f = m_type.GetField(name, flags);
-			if (f != null) return f.GetValue(isStatic ? null : m_instance);
-			PropertyInfo p = m_type.GetProperty(name, flags);
-			if (p != null) return p.GetValue(isStatic ? null : m_instance, null);
-			throw new Exception("java.lang.NoSuchFieldError: no field with name='" + name + "' in class " + m_type.FullName);
-		}
-
-		void SetMember(string name, object value, bool isStatic)
-		{
-			BindingFlags flags = Any | (isStatic ? BindingFlags.Static : BindingFlags.Instance);
-			value = Unwrap(new object[] { value })[0];
-			FieldInfo f = m_type.GetField(name, flags);
-			if (f != null) { f.SetValue(isStatic ? null : m_instance, Engine.ConvertArg(value, f.FieldType)); return; }
-			PropertyInfo p = m_type.GetProperty(name, flags);
-			if (p != null) { p.SetValue(isStatic ? null : m_instance, Engine.ConvertArg(value, p.PropertyType), null); return; }
+			FieldInfo f = m_type.GetField(name, BindingFlags.Static | Any);
+			if (f != null) return f.GetValue(null);
+			PropertyInfo p = m_type.GetProperty(name, BindingFlags.Static | Any);
+			if (p != null) return p.GetValue(null, null);
 			throw new Exception("java.lang.NoSuchFieldError: no field with name='" + name + "' in class " + m_type.FullName);
 		}
 
@@ -123,7 +103,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A Java class: its static methods and fields.</summary>
+	/// <summary>A Java class: its static fields.</summary>
 	public class AndroidJavaClass : AndroidJavaObject
 	{
 		public AndroidJavaClass(string className) : base(ResolveClass(className), null) { }

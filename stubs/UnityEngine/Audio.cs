@@ -2,7 +2,6 @@
 // plays from Play until Stop, or, for a clip without loop, until the clip's length (at its pitch)
 // has passed in real time.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -19,9 +18,8 @@ namespace UnityEngine
 	public static class AudioListener
 	{
 		public static float volume { get; set; }
-		public static bool pause { get; set; }
 		static AudioListener() { Reset(); }
-		internal static void Reset() { volume = 1f; pause = false; }
+		internal static void Reset() { volume = 1f; }
 	}
 
 	public sealed class AudioSource : Behaviour
@@ -32,13 +30,9 @@ namespace UnityEngine
 		public float pitch = 1f;
 		public bool playOnAwake = true;
 		public bool mute;
-		public int priority = 128;
 
 		bool m_playing;
 		float m_started;
-
-		/// <summary>The one-shot clips played on this source (most recent last), for the start and tests.</summary>
-		public readonly List<AudioClip> OneShots = new List<AudioClip>();
 
 		public bool isPlaying
 		{
@@ -48,19 +42,15 @@ namespace UnityEngine
 				if (loop) return true;
 				float p = Math.Abs(pitch);
 				if (p < 1e-6f) return true;
-				if (Time.realtimeSinceStartup - m_started >= clip.length / p) { m_playing = false; return false; }
+				if (Time.realtime - m_started >= clip.length / p) { m_playing = false; return false; }
 				return true;
 			}
 		}
 
-		public float time { get { return m_playing ? Time.realtimeSinceStartup - m_started : 0f; } }
-
-		public void Play() { if (clip == null) return; m_playing = true; m_started = Time.realtimeSinceStartup; }
-		public void Play(ulong delay) { Play(); }
+		public void Play() { if (clip == null) return; m_playing = true; m_started = Time.realtime; }
 		public void Stop() { m_playing = false; }
-		public void Pause() { m_playing = false; }
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) OneShots.Add(clip); }
+		/// <summary>Plays the clip over whatever the source plays; isPlaying does not change.</summary>
+		public void PlayOneShot(AudioClip clip) { }
 
 		internal override void EngineAwake()
 		{
@@ -72,7 +62,7 @@ namespace UnityEngine
 			base.CopySettings(original, remap);
 			AudioSource o = (AudioSource)original;
 			clip = (AudioClip)remap(o.clip); loop = o.loop; volume = o.volume; pitch = o.pitch;
-			playOnAwake = o.playOnAwake; mute = o.mute; priority = o.priority;
+			playOnAwake = o.playOnAwake; mute = o.mute;
 		}
 	}
 }

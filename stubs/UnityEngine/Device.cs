@@ -11,7 +11,7 @@ namespace UnityEngine
 	{
 		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, OSXDashboardPlayer = 4,
 		WindowsWebPlayer = 5, WiiPlayer = 6, WindowsEditor = 7, IPhonePlayer = 8, PS3 = 9,
-		XBOX360 = 10, Android = 11, NaCl = 12, LinuxPlayer = 13
+		XBOX360 = 10, Android = 11
 	}
 
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
@@ -23,19 +23,16 @@ namespace UnityEngine
 	public static class Application
 	{
 		static Application() { Reset(); }
-		/// <summary>Android by default: the code's Android paths are the ones this build takes.</summary>
+
+		/// <summary>Android unless the start sets it: the code's Android paths are the ones this build takes.</summary>
 		public static RuntimePlatform platform { get; set; }
 		public static bool isEditor { get; set; }
 		public static bool isPlaying { get { return true; } }
 		public static NetworkReachability internetReachability { get; set; }
 		public static int targetFrameRate { get; set; }
-		public static bool runInBackground { get; set; }
-		public static string loadedLevelName { get { return "Main"; } }
-		public static int loadedLevel { get { return 0; } }
 
 		/// <summary>The device would open the address; here it is printed ("OpenURL: address").</summary>
 		public static void OpenURL(string url) { UnityPlayer.Print("OpenURL: " + url); }
-		public static void Quit() { UnityPlayer.Print("Quit"); }
 
 		internal static void Reset()
 		{
@@ -43,40 +40,24 @@ namespace UnityEngine
 			isEditor = false;
 			internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 			targetFrameRate = -1;
-			runInBackground = false;
 		}
 	}
 
+	/// <summary>The screen: 960x640 landscape unless the start sets it.</summary>
 	public static class Screen
 	{
 		static Screen() { Reset(); }
 		public static int width { get; set; }
 		public static int height { get; set; }
 		public static ScreenOrientation orientation { get; set; }
-		public static float dpi { get; set; }
-		public static int sleepTimeout { get; set; }
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; }
-		public static bool autorotateToLandscapeRight { get; set; }
-
-		internal static void Reset()
-		{
-			width = 960; height = 640; orientation = ScreenOrientation.LandscapeLeft; dpi = 326; sleepTimeout = -2;
-		}
+		internal static void Reset() { width = 960; height = 640; orientation = ScreenOrientation.LandscapeLeft; }
 	}
 
 	public static class SystemInfo
 	{
 		static SystemInfo() { Reset(); }
 		public static string deviceModel { get; set; }
-		public static string deviceName { get; set; }
-		public static string deviceUniqueIdentifier { get; set; }
-		public static string operatingSystem { get; set; }
-		internal static void Reset()
-		{
-			deviceModel = "Android Phone"; deviceName = "Android"; deviceUniqueIdentifier = "0123456789abcdef"; operatingSystem = "Android OS 2.3";
-		}
+		internal static void Reset() { deviceModel = "Android Phone"; }
 	}
 
 	public static class Handheld
@@ -85,37 +66,28 @@ namespace UnityEngine
 		public static void Vibrate() { UnityPlayer.Print("Vibrate"); }
 	}
 
+	/// <summary>The log text is printed as it is, as the device's log shows it.</summary>
 	public static class Debug
 	{
 		public static void Log(object message) { UnityPlayer.Print(Text(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { UnityPlayer.Print(Text(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { UnityPlayer.Print(Text(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Engine.LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void Break() { }
-		public static bool isDebugBuild { get { return false; } }
-
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}
 
 	public static class Time
 	{
-		public static float time { get; internal set; }
-		public static float deltaTime { get; internal set; }
-		public static float timeSinceLevelLoad { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
-		public static float fixedTime { get; internal set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
-		public static float fixedDeltaTime { get; set; }
-		public static float maximumDeltaTime { get; set; }
-
 		static Time() { Reset(); }
 		static float s_timeScale = 1f;
+
+		/// <summary>Scaled seconds since Reset.</summary>
+		public static float time { get; internal set; }
+		/// <summary>The frame's scaled seconds.</summary>
+		public static float deltaTime { get; internal set; }
+		public static float timeSinceLevelLoad { get; internal set; }
+		/// <summary>Unscaled seconds since Reset (audio runs on it).</summary>
+		internal static float realtime;
+
 		/// <summary>0 stops scaled time (and with it FixedUpdate, the trigger pass and WaitForSeconds).</summary>
 		public static float timeScale
 		{
@@ -123,19 +95,14 @@ namespace UnityEngine
 			set { if (value < 0) throw new ArgumentException("Time.timeScale can't be negative"); s_timeScale = value; }
 		}
 
-		internal static void Reset()
-		{
-			time = deltaTime = timeSinceLevelLoad = realtimeSinceStartup = fixedTime = 0;
-			s_timeScale = 1f; fixedDeltaTime = 0.02f; maximumDeltaTime = 0.3333333f;
-		}
+		internal static void Reset() { time = deltaTime = timeSinceLevelLoad = realtime = 0; s_timeScale = 1f; }
 
 		internal static void Advance(float dt)
 		{
 			if (dt < 0) dt = 0;
-			realtimeSinceStartup += dt;
+			realtime += dt;
 			deltaTime = dt * s_timeScale;
 			time += deltaTime;
-			fixedTime = time;
 			timeSinceLevelLoad += deltaTime;
 		}
 	}
@@ -148,7 +115,6 @@ namespace UnityEngine
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -161,15 +127,13 @@ namespace UnityEngine
 		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		static Input() { Reset(); }
 
+		/// <summary>The accelerometer reading (the start sets it; (0, 0, -1) lies flat).</summary>
 		public static Vector3 acceleration { get; set; }
 		public static DeviceOrientation deviceOrientation { get; set; }
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; }
 
 		/// <summary>The fingers on the screen this frame.</summary>
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } set { s_touches = value == null ? new Touch[0] : (Touch[])value.Clone(); } }
-		public static int touchCount { get { return s_touches.Length; } }
-		public static Touch GetTouch(int index) { return s_touches[index]; }
 
 		/// <summary>Driver API: presses or releases a mouse button; GetMouseButtonDown/Up are true in the next frame only.</summary>
 		public static void SetMouseButton(int button, bool down) { s_buttonSet[button] = down; }
@@ -177,15 +141,9 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return s_buttonDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return s_buttonUp[button]; }
 
-		/// <summary>Driver API: the value GetAxis(name) answers.</summary>
+		/// <summary>Driver API: the value GetAxis(name) answers (0 until set).</summary>
 		public static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
 		public static float GetAxis(string axisName) { float v; return s_axes.TryGetValue(axisName, out v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-
-		public static bool anyKey { get { return false; } }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 
 		internal static void BeginFrame()
 		{
@@ -205,11 +163,8 @@ namespace UnityEngine
 			acceleration = new Vector3(0, 0, -1);
 			deviceOrientation = DeviceOrientation.LandscapeLeft;
 			mousePosition = Vector3.zero;
-			multiTouchEnabled = true;
 		}
 	}
-
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, Return = 13, Menu = 319 }
 
 	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
 
@@ -222,7 +177,6 @@ namespace UnityEngine
 		public static bool hideInput { get; set; }
 		/// <summary>Driver API: the keyboard opened last (null before any).</summary>
 		public static TouchScreenKeyboard current { get; private set; }
-		public static bool visible { get { return current != null && current.active; } }
 
 		string m_text;
 		bool m_done;
@@ -230,11 +184,7 @@ namespace UnityEngine
 		public string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
 		public bool active { get; set; }
 		public bool done { get { return m_done; } set { m_done = value; if (value) active = false; } }
-		public bool wasCanceled { get; set; }
 		public TouchScreenKeyboardType type { get; private set; }
-		public bool secure { get; private set; }
-		public bool multiline { get; private set; }
-		public string textPlaceholder { get; private set; }
 
 		TouchScreenKeyboard() { }
 
@@ -243,9 +193,6 @@ namespace UnityEngine
 			TouchScreenKeyboard k = new TouchScreenKeyboard();
 			k.text = text;
 			k.type = keyboardType;
-			k.multiline = multiline;
-			k.secure = secure;
-			k.textPlaceholder = textPlaceholder;
 			k.active = true;
 			current = k;
 			return k;

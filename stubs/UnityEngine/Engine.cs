@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
-		static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> destroyQueue = new List<Object>();
 		internal static bool SceneLoaded;
 		internal static int FrameCount;
 
@@ -34,6 +34,24 @@ namespace UnityEngine
 		}
 
 		internal static void Register(GameObject go) { Objects.Add(go); }
+
+		/// <summary>Takes the object and its children out of the scene: they become a prefab asset.</summary>
+		internal static void MakePrefab(GameObject root)
+		{
+			List<GameObject> all = new List<GameObject>();
+			Collect(root, all);
+			foreach (GameObject go in all)
+			{
+				if (go.m_isPrefab) continue;
+				go.m_isPrefab = true;
+				Objects.Remove(go);
+				foreach (Component c in go.m_components)
+				{
+					if (c is MonoBehaviour) { MonoBehaviour b = (MonoBehaviour)c; Behaviours.Remove(b); b.m_running = false; StopCoroutines(b, null); }
+					if (c is Renderer) Renderer.All.Remove((Renderer)c);
+				}
+			}
+		}
 
 		#region Messages
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo[]>> methodCache = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
@@ -101,10 +119,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		internal static object CallMessage(MonoBehaviour b, string name, object arg, bool hasArg)
-		{
-			object r; CallMessage(b, name, arg, hasArg, out r); return r;
-		}
 		static object CallMessage(MonoBehaviour b, string name)
 		{
 			object r; CallMessage(b, name, null, false, out r); return r;
@@ -201,7 +215,7 @@ namespace UnityEngine
 		{
 			if (go.m_destroyed || go.m_active == value) return;
 			go.m_active = value;
-			if (!SceneLoaded) return;
+			if (!SceneLoaded || go.m_isPrefab) return;
 			if (value) { ActivateObject(go); return; }
 			foreach (Component c in go.m_components.ToArray())
 			{
@@ -224,7 +238,7 @@ namespace UnityEngine
 		internal static void EnabledChanged(Behaviour bh)
 		{
 			MonoBehaviour b = bh as MonoBehaviour;
-			if (b == null || !SceneLoaded || !b.m_awoken || b.m_destroyed || !b.m_gameObject.m_active) return;
+			if (b == null || !SceneLoaded || !b.m_awoken || b.m_destroyed || !b.m_gameObject.m_active || b.m_gameObject.m_isPrefab) return;
 			if (b.m_enabled && !b.m_running)
 			{
 				b.m_running = true;
@@ -239,23 +253,16 @@ namespace UnityEngine
 		#endregion
 
 		#region Components
+		/// <summary>A class by its full name in any loaded assembly (a Java "a.b$C" is the nested class a.b+C).</summary>
 		internal static Type FindType(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return null;
-			string alt = name.Replace('$', '+');
-			Type byShortName = null;
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
-				Type t = null;
-				try { t = a.GetType(name, false) ?? a.GetType(alt, false); } catch (Exception) { }
+				Type t = a.GetType(name, false) ?? a.GetType(name.Replace('$', '+'), false);
 				if (t != null) return t;
-				if (byShortName == null && name.IndexOf('.') < 0)
-				{
-					try { foreach (Type x in a.GetTypes()) if (x.Name == name && typeof(Component).IsAssignableFrom(x)) { byShortName = x; break; } }
-					catch (ReflectionTypeLoadException) { }
-				}
 			}
-			return byShortName;
+			return null;
 		}
 
 		internal static Component AddComponent(GameObject go, Type type)
@@ -267,13 +274,10 @@ namespace UnityEngine
 				return null;
 			}
 			if (type == typeof(Transform)) return go.m_transform;
-			if (type.IsAbstract)
-			{
-				// [RequireComponent(typeof(Collider))] and the like: a box stands for the abstract collider.
-				if (type == typeof(Collider)) type = typeof(BoxCollider);
-				else if (type == typeof(Renderer)) type = typeof(MeshRenderer);
-				else { Debug.LogError("Cannot add component of abstract type " + type.Name); return null; }
-			}
+			// [RequireComponent(typeof(Collider))] and the like: a box stands for the generic collider.
+			if (type == typeof(Collider)) type = typeof(BoxCollider);
+			else if (type == typeof(Renderer)) type = typeof(MeshRenderer);
+			if (type.IsAbstract) { Debug.LogError("Cannot add component of abstract type " + type.Name); return null; }
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
 				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
@@ -283,14 +287,14 @@ namespace UnityEngine
 			c.m_gameObject = go;
 			go.m_components.Add(c);
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b != null) Behaviours.Add(b);
-			if (SceneLoaded && go.m_active) AwakeComponent(c);
+			if (b != null && !go.m_isPrefab) Behaviours.Add(b);
+			if (SceneLoaded && go.m_active && !go.m_isPrefab) AwakeComponent(c);
 			return c;
 		}
 		#endregion
 
 		#region Instantiate
-		internal static Object Instantiate(Object original, Vector3? position, Quaternion? rotation)
+		internal static Object Instantiate(Object original)
 		{
 			if (original == null) throw new ArgumentException("The thing you want to instantiate is null.");
 			GameObject srcRoot = original as GameObject;
@@ -316,8 +320,8 @@ namespace UnityEngine
 
 			GameObject root = clones[0];
 			root.name = srcRoot.name + "(Clone)";
-			root.m_transform.localPosition = position ?? srcRoot.m_transform.position;
-			root.m_transform.localRotation = rotation ?? srcRoot.m_transform.rotation;
+			root.m_transform.localPosition = srcRoot.m_transform.position;
+			root.m_transform.localRotation = srcRoot.m_transform.rotation;
 
 			if (SceneLoaded)
 				foreach (GameObject go in clones)
@@ -328,7 +332,7 @@ namespace UnityEngine
 
 		static void CloneObject(GameObject src, Transform parent, Dictionary<object, object> map, List<GameObject> clones, List<KeyValuePair<Component, Component>> pairs)
 		{
-			GameObject dst = new GameObject(src.name);
+			GameObject dst = new GameObject(src.name); // a scene object, also when src is a prefab
 			dst.tag = src.tag;
 			dst.layer = src.layer;
 			dst.m_active = src.m_active;
@@ -353,18 +357,15 @@ namespace UnityEngine
 		#endregion
 
 		#region Destroy
-		internal static void QueueDestroy(Object obj, float t)
+		internal static void QueueDestroy(Object obj)
 		{
-			if (ReferenceEquals(obj, null) || obj.m_destroyed) return;
-			destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
+			if (!ReferenceEquals(obj, null) && !obj.m_destroyed) destroyQueue.Add(obj);
 		}
 
 		internal static void DestroyPass()
 		{
-			if (destroyQueue.Count == 0) return;
-			List<Object> now = new List<Object>();
-			for (int i = 0; i < destroyQueue.Count; i++)
-				if (destroyQueue[i].Value <= Time.time) { now.Add(destroyQueue[i].Key); destroyQueue.RemoveAt(i); i--; }
+			Object[] now = destroyQueue.ToArray();
+			destroyQueue.Clear();
 			foreach (Object o in now) DestroyNow(o);
 		}
 
@@ -449,7 +450,7 @@ namespace UnityEngine
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			if (routine == null) return null;
-			if (owner.m_destroyed || owner.m_gameObject == null || !owner.m_gameObject.m_active)
+			if (owner.m_destroyed || owner.m_gameObject == null || !owner.m_gameObject.m_active || owner.m_gameObject.m_isPrefab)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
@@ -507,7 +508,7 @@ namespace UnityEngine
 				if (co.done) continue;
 				object w = co.waitingFor;
 				bool ready;
-				if (w is WaitForFixedUpdate || w is WaitForEndOfFrame) continue;
+				if (w is WaitForFixedUpdate) continue;
 				else if (w is WaitForSeconds) ready = FrameCount > co.yieldFrame && Time.time >= co.resumeTime;
 				else if (w is WWW) ready = FrameCount > co.yieldFrame && ((WWW)w).isDone;
 				else if (w is Coroutine) ready = ((Coroutine)w).done;

@@ -16,14 +16,10 @@ namespace UnityEngine
 		/// <summary>OnEnable has been sent and OnDisable not yet.</summary>
 		internal bool m_running;
 
-		public bool useGUILayout = true;
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
 		/// <summary>Starts the method by name; only such coroutines can be stopped by StopCoroutine(name).</summary>
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = Engine.FindMethod(GetType(), methodName);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
@@ -31,16 +27,13 @@ namespace UnityEngine
 				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 				return null;
 			}
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { value };
-			IEnumerator e = (IEnumerator)m.Invoke(this, args);
+			IEnumerator e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
 			return Engine.StartCoroutine(this, e, methodName);
 		}
 
 		/// <summary>Stops only the coroutines started on this behaviour by that method name.</summary>
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -52,7 +45,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
 	/// <summary>What StartCoroutine returns; `yield return` it to wait until it has finished.</summary>
 	public sealed class Coroutine : YieldInstruction

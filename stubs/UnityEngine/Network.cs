@@ -10,7 +10,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum RPCMode { Server = 0, Others = 1, All = 2, OthersBuffered = 5, AllBuffered = 6 }
-	public enum NetworkPeerType { Disconnected = 0, Server = 1, Client = 2, Connecting = 3 }
+	internal enum NetworkPeerType { Disconnected = 0, Server = 1, Client = 2, Connecting = 3 }
 	public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
 	public enum NetworkConnectionError
 	{
@@ -31,8 +31,6 @@ namespace UnityEngine
 
 		public string ipAddress { get { return m_ip ?? string.Empty; } }
 		public int port { get { return m_port; } }
-		public string externalIP { get { return ipAddress; } }
-		public int externalPort { get { return m_port; } }
 		internal int index { get { return m_index; } }
 
 		public static bool operator ==(NetworkPlayer a, NetworkPlayer b) { return a.m_index == b.m_index; }
@@ -47,9 +45,6 @@ namespace UnityEngine
 
 	public sealed class NetworkView : Behaviour
 	{
-		public Component observed;
-		public int group;
-
 		/// <summary>Sends the RPC to the other side (recorded in NetworkPeer.SentRPCs); All and AllBuffered also call it here.</summary>
 		public void RPC(string name, RPCMode mode, params object[] args)
 		{
@@ -66,16 +61,10 @@ namespace UnityEngine
 		{
 			if (!Network.Connected) { Debug.LogError("Can't send RPC function since no connection was started."); return; }
 			args = args ?? new object[0];
-			if (target == Network.player && Network.peerType != NetworkPeerType.Disconnected) { Network.Invoke(this, name, args); return; }
+			if (target == Network.player) { Network.Invoke(this, name, args); return; }
 			NetworkPeer.SentRPCs.Add(new NetworkPeer.SentRPC(name, null, target, (object[])args.Clone(), gameObject.name));
 		}
 
-		internal override void CopySettings(Component original, Func<object, object> remap)
-		{
-			base.CopySettings(original, remap);
-			observed = (Component)remap(((NetworkView)original).observed);
-			group = ((NetworkView)original).group;
-		}
 	}
 
 	public static class Network
@@ -87,9 +76,8 @@ namespace UnityEngine
 		internal static int s_attempt;
 		internal static readonly List<Action> s_queue = new List<Action>();
 
-		public static NetworkPeerType peerType { get { return s_peerType; } }
 		public static bool isServer { get { return s_peerType == NetworkPeerType.Server; } }
-		public static bool isClient { get { return s_peerType == NetworkPeerType.Client; } }
+		internal static bool isClient { get { return s_peerType == NetworkPeerType.Client; } }
 		internal static bool Connected { get { return s_peerType == NetworkPeerType.Server || s_peerType == NetworkPeerType.Client; } }
 
 		/// <summary>This device's player (its address is NetworkPeer.LocalAddress).</summary>
@@ -97,9 +85,6 @@ namespace UnityEngine
 		{
 			get { return Connected ? s_player : new NetworkPlayer(-1, NetworkPeer.LocalAddress, 0); }
 		}
-		public static NetworkPlayer[] connections { get { return s_connections.ToArray(); } }
-		public static int maxConnections { get { return s_maxConnections; } set { s_maxConnections = value; } }
-		public static bool isMessageQueueRunning { get; set; }
 
 		/// <summary>Starts a server here; OnServerInitialized follows at the next frame.</summary>
 		public static NetworkConnectionError InitializeServer(int connections, int listenPort, bool useNat)
@@ -117,7 +102,6 @@ namespace UnityEngine
 			Queue(() => Engine.Broadcast("OnServerInitialized", null, false, false));
 			return NetworkConnectionError.NoError;
 		}
-		public static NetworkConnectionError InitializeServer(int connections, int listenPort) { return InitializeServer(connections, listenPort, false); }
 
 		/// <summary>
 		/// Connects to a server that the peer declared (NetworkPeer.AddServer): OnConnectedToServer at the
@@ -154,11 +138,9 @@ namespace UnityEngine
 			});
 			return NetworkConnectionError.NoError;
 		}
-		public static NetworkConnectionError Connect(string IP, int remotePort, string password) { return Connect(IP, remotePort); }
 
 		/// <summary>Closes the connection (server or client); OnDisconnectedFromServer(Disconnected) follows at the next frame.</summary>
-		public static void Disconnect() { Disconnect(200); }
-		public static void Disconnect(int timeout)
+		public static void Disconnect()
 		{
 			if (s_peerType == NetworkPeerType.Disconnected) return;
 			bool wasConnected = Connected;
@@ -172,12 +154,6 @@ namespace UnityEngine
 			s_connections.Clear();
 			s_attempt++;
 			if (wasConnected) Queue(() => Engine.Broadcast("OnDisconnectedFromServer", NetworkDisconnection.Disconnected, true, false));
-		}
-
-		public static void CloseConnection(NetworkPlayer target, bool sendDisconnectionNotification)
-		{
-			if (!isServer || !s_connections.Remove(target)) return;
-			Queue(() => Engine.Broadcast("OnPlayerDisconnected", target, true, false));
 		}
 
 		internal static void Queue(Action a) { s_queue.Add(a); }
@@ -226,7 +202,6 @@ namespace UnityEngine
 			s_maxConnections = 0;
 			s_attempt++;
 			s_queue.Clear();
-			isMessageQueueRunning = true;
 		}
 	}
 
@@ -294,7 +269,7 @@ namespace UnityEngine
 		{
 			if (!Network.isServer) throw new InvalidOperationException("NetworkPeer.DisconnectClient: this device is not a server");
 			if (!Network.s_connections.Remove(player)) return;
-			Network.Queue(() => { if (Network.isServer) Engine.Broadcast("OnPlayerDisconnected", player, true, false); });
+			Network.Queue(() => Engine.Broadcast("OnPlayerDisconnected", player, true, false));
 		}
 
 		/// <summary>While this device is a client: the server goes away; the scripts get OnDisconnectedFromServer(LostConnection).</summary>

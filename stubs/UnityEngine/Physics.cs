@@ -28,7 +28,7 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 center = Vector3.zero;
-		public Vector3 size = Vector3.one;
+		public Vector3 size = new Vector3(1, 1, 1);
 
 		/// <summary>World box: the position plus the center, both sizes scaled by the transform's scale.</summary>
 		public override Bounds bounds
@@ -54,23 +54,12 @@ namespace UnityEngine
 	{
 		internal Collider m_Collider;
 		internal Vector3 m_Point;
-		internal Vector3 m_Normal;
 		internal float m_Distance;
 
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-		public Vector3 point { get { return m_Point; } set { m_Point = value; } }
-		public Vector3 normal { get { return m_Normal; } set { m_Normal = value; } }
-		public float distance { get { return m_Distance; } set { m_Distance = value; } }
-	}
-
-	public struct Ray
-	{
-		Vector3 m_Origin, m_Direction;
-		public Ray(Vector3 origin, Vector3 direction) { m_Origin = origin; m_Direction = direction.normalized; }
-		public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-		public Vector3 GetPoint(float distance) { return m_Origin + m_Direction * distance; }
+		public Vector3 point { get { return m_Point; } }
+		public float distance { get { return m_Distance; } }
 	}
 
 	/// <summary>A layer bit mask; converts to and from int. Layer names are the project's, set by the start.</summary>
@@ -118,11 +107,6 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int kDefaultRaycastLayers = ~(1 << 2);
-		public const int DefaultRaycastLayers = ~(1 << 2);
-		public const int AllLayers = -1;
-		public const int IgnoreRaycastLayer = 1 << 2;
-
 		internal static readonly bool[,] ignored = new bool[32, 32];
 
 		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
@@ -132,7 +116,6 @@ namespace UnityEngine
 			ignored[layer1, layer2] = ignore;
 			ignored[layer2, layer1] = ignore;
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignored[layer1, layer2]; }
 
 		internal static void ResetMatrix() { Array.Clear(ignored, 0, ignored.Length); }
 
@@ -160,19 +143,6 @@ namespace UnityEngine
 			hits.Sort((a, b) => a.m_Distance.CompareTo(b.m_Distance));
 			return hits.ToArray();
 		}
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return RaycastAll(origin, direction, distance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction) { return RaycastAll(origin, direction, Mathf.Infinity, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask) { return RaycastAll(ray.origin, ray.direction, distance, layerMask); }
-		public static RaycastHit[] RaycastAll(Ray ray, float distance) { return RaycastAll(ray.origin, ray.direction, distance, DefaultRaycastLayers); }
-		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray.origin, ray.direction, Mathf.Infinity, DefaultRaycastLayers); }
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
-		{
-			RaycastHit[] all = RaycastAll(origin, direction, distance, layerMask);
-			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
-			return all.Length > 0;
-		}
-
 		static bool SegmentHitsBox(Vector3 o, Vector3 d, float maxT, Bounds b, out float tHit)
 		{
 			float tmin = 0f, tmax = maxT;

@@ -79,9 +79,5 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue) { object v; return s_values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 
-		public static bool HasKey(string key) { return s_values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (s_values.Remove(key)) Write(); }
-		public static void DeleteAll() { s_values.Clear(); Write(); }
-		public static void Save() { Write(); }
 	}
 }

@@ -10,12 +10,9 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 100f;
-		public float fieldOfView = 60f;
+		internal float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
 		Matrix4x4 m_projection;
 		bool m_customProjection;
 
@@ -37,10 +34,7 @@ namespace UnityEngine
 			}
 		}
 
-		public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
-		public float pixelWidth { get { return Screen.width; } }
-		public float pixelHeight { get { return Screen.height; } }
-		public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
+		internal float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
 		/// <summary>An explicit matrix (as Camera2D sets) wins over the one built from orthographicSize or fieldOfView.</summary>
 		public Matrix4x4 projectionMatrix
@@ -53,7 +47,6 @@ namespace UnityEngine
 			}
 			set { m_projection = value; m_customProjection = true; }
 		}
-		public void ResetProjectionMatrix() { m_customProjection = false; }
 
 		/// <summary>Screen pixels (z: distance in front of the camera) to a world point.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -82,10 +75,6 @@ namespace UnityEngine
 			return new Vector3((ndc.x + 1f) * 0.5f * Screen.width, (ndc.y + 1f) * 0.5f * Screen.height, local.z);
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 p) { return new Vector3(p.x * Screen.width, p.y * Screen.height, p.z); }
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(ViewportToScreenPoint(p)); }
-		public Vector3 WorldToViewportPoint(Vector3 p) { return ScreenToViewportPoint(WorldToScreenPoint(p)); }
 
 		/// <summary>The world box the camera sees, between its near and far planes.</summary>
 		internal Bounds ViewBounds()
@@ -106,8 +95,7 @@ namespace UnityEngine
 			base.CopySettings(original, remap);
 			Camera o = (Camera)original;
 			orthographic = o.orthographic; orthographicSize = o.orthographicSize; fieldOfView = o.fieldOfView;
-			nearClipPlane = o.nearClipPlane; farClipPlane = o.farClipPlane; depth = o.depth;
-			cullingMask = o.cullingMask; backgroundColor = o.backgroundColor;
+			nearClipPlane = o.nearClipPlane; farClipPlane = o.farClipPlane;
 			m_projection = o.m_projection; m_customProjection = o.m_customProjection;
 		}
 
@@ -123,7 +111,7 @@ namespace UnityEngine
 			Bounds view = haveView ? cam.ViewBounds() : new Bounds();
 			foreach (Renderer r in Renderer.All.ToArray())
 			{
-				if (r.m_destroyed) { Renderer.All.Remove(r); if (r.m_isVisible) { r.m_isVisible = false; SendVisibility(r, "OnBecameInvisible"); } continue; }
+				if (r.m_destroyed || r.m_gameObject.m_isPrefab) { Renderer.All.Remove(r); if (r.m_isVisible) { r.m_isVisible = false; SendVisibility(r, "OnBecameInvisible"); } continue; }
 				bool visible = haveView && r.m_enabled && r.m_gameObject.m_active && view.Intersects(r.bounds);
 				if (visible == r.m_isVisible) continue;
 				r.m_isVisible = visible;
@@ -149,13 +137,11 @@ namespace UnityEngine
 		public Renderer() { All.Add(this); }
 
 		public bool enabled { get { return m_enabled; } set { m_enabled = value; } }
-		public bool isVisible { get { return m_isVisible; } }
-		public bool castShadows, receiveShadows;
 
-		/// <summary>The shared material; changing it changes every renderer that uses it.</summary>
-		public Material sharedMaterial { get { return m_material; } set { m_material = value; m_ownMaterial = false; } }
-
-		/// <summary>This renderer's own material: the first read makes a copy of the shared one, as Unity does.</summary>
+		/// <summary>
+		/// This renderer's own material: the first read makes a copy of the one set (which may be shared
+		/// with other renderers), as Unity does; a renderer without one gets a blank material.
+		/// </summary>
 		public Material material
 		{
 			get
@@ -170,8 +156,6 @@ namespace UnityEngine
 			set { m_material = value; m_ownMaterial = false; }
 		}
 
-		public Material[] sharedMaterials { get { return m_material == null ? new Material[0] : new Material[] { m_material }; } set { sharedMaterial = value != null && value.Length > 0 ? value[0] : null; } }
-		public Material[] materials { get { return new Material[] { material }; } set { material = value != null && value.Length > 0 ? value[0] : null; } }
 
 		/// <summary>World box: the mesh's bounds (MeshFilter) at the transform's position and scale, else a point.</summary>
 		public virtual Bounds bounds
@@ -194,7 +178,6 @@ namespace UnityEngine
 			m_enabled = o.m_enabled;
 			m_material = (Material)remap(o.m_material);
 			m_ownMaterial = false;
-			castShadows = o.castShadows; receiveShadows = o.receiveShadows;
 		}
 	}
 
@@ -204,7 +187,6 @@ namespace UnityEngine
 	{
 		Mesh m_mesh;
 		public Mesh mesh { get { return m_mesh; } set { m_mesh = value; } }
-		public Mesh sharedMesh { get { return m_mesh; } set { m_mesh = value; } }
 
 		internal override void CopySettings(Component original, Func<object, object> remap)
 		{
@@ -217,7 +199,6 @@ namespace UnityEngine
 		Vector3[] m_vertices = new Vector3[0];
 		Vector2[] m_uv = new Vector2[0], m_uv2 = new Vector2[0];
 		Color[] m_colors = new Color[0];
-		Vector3[] m_normals = new Vector3[0];
 		int[] m_triangles = new int[0];
 		Bounds m_bounds;
 
@@ -228,9 +209,7 @@ namespace UnityEngine
 		public Vector2[] uv { get { return (Vector2[])m_uv.Clone(); } set { m_uv = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
 		public Vector2[] uv2 { get { return (Vector2[])m_uv2.Clone(); } set { m_uv2 = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])m_colors.Clone(); } set { m_colors = value == null ? new Color[0] : (Color[])value.Clone(); } }
-		public Vector3[] normals { get { return (Vector3[])m_normals.Clone(); } set { m_normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
 		public int[] triangles { get { return (int[])m_triangles.Clone(); } set { m_triangles = value == null ? new int[0] : (int[])value.Clone(); } }
-		public int vertexCount { get { return m_vertices.Length; } }
 		public Bounds bounds { get { return m_bounds; } set { m_bounds = value; } }
 
 		public void RecalculateBounds()
@@ -240,42 +219,24 @@ namespace UnityEngine
 			foreach (Vector3 v in m_vertices) b.Encapsulate(v);
 			m_bounds = b;
 		}
-		public void RecalculateNormals() { m_normals = new Vector3[m_vertices.Length]; for (int i = 0; i < m_normals.Length; i++) m_normals[i] = Vector3.back; }
-		public void Clear()
-		{
-			m_vertices = new Vector3[0]; m_uv = new Vector2[0]; m_uv2 = new Vector2[0]; m_colors = new Color[0];
-			m_normals = new Vector3[0]; m_triangles = new int[0]; m_bounds = new Bounds();
-		}
 
 		internal override Object CloneAsset()
 		{
 			Mesh m = new Mesh();
 			m.m_vertices = m_vertices; m.m_uv = m_uv; m.m_uv2 = m_uv2; m.m_colors = m_colors;
-			m.m_normals = m_normals; m.m_triangles = m_triangles; m.m_bounds = m_bounds;
+			m.m_triangles = m_triangles; m.m_bounds = m_bounds;
 			return m;
 		}
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
 	}
 
 	public class Material : Object
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Shader shader;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 
 		/// <summary>A blank material (the start uses it for the scene's art).</summary>
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source)
-		{
-			name = source.name; color = source.color; mainTexture = source.mainTexture; shader = source.shader;
-			mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
-		}
+		public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
 
 		internal override Object CloneAsset() { return new Material(this); }
 	}
@@ -283,8 +244,8 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		internal int m_width, m_height;
-		public virtual int width { get { return m_width; } set { m_width = value; } }
-		public virtual int height { get { return m_height; } set { m_height = value; } }
+		public int width { get { return m_width; } }
+		public int height { get { return m_height; } }
 	}
 
 	/// <summary>A blank placeholder image of a size; stands for the art.</summary>
@@ -294,7 +255,7 @@ namespace UnityEngine
 		internal override Object CloneAsset() { return new Texture2D(m_width, m_height); }
 
 		/// <summary>Reads the size from PNG or JPEG data; false (and an 8x8 placeholder) for anything else.</summary>
-		public bool LoadImage(byte[] data)
+		internal bool LoadImage(byte[] data)
 		{
 			int w, h;
 			if (ImageSize(data, out w, out h)) { m_width = w; m_height = h; return true; }
@@ -333,10 +294,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Font : Object
-	{
-		public Material material;
-	}
+	public class Font : Object { }
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum TextAlignment { Left, Center, Right }
@@ -346,30 +304,21 @@ namespace UnityEngine
 	{
 		public string text = "Hello World";
 		public Font font;
-		public float characterSize = 1f;
-		public float offsetZ;
-		public float lineSpacing = 1f;
 		public TextAnchor anchor;
 		public TextAlignment alignment;
 
 		internal override void CopySettings(Component original, Func<object, object> remap)
 		{
 			TextMesh o = (TextMesh)original;
-			text = o.text; font = (Font)remap(o.font); characterSize = o.characterSize; offsetZ = o.offsetZ;
-			lineSpacing = o.lineSpacing; anchor = o.anchor; alignment = o.alignment;
+			text = o.text; font = (Font)remap(o.font); anchor = o.anchor; alignment = o.alignment;
 		}
 	}
 
-	public class GUIElement : Behaviour { }
-
 	/// <summary>Screen text (viewport position from the transform).</summary>
-	public class GUIText : GUIElement
+	public class GUIText : Behaviour
 	{
 		public string text = string.Empty;
 		public Font font;
-		public Vector2 pixelOffset;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
 		Material m_material;
 
 		public Material material
@@ -382,7 +331,7 @@ namespace UnityEngine
 		{
 			base.CopySettings(original, remap);
 			GUIText o = (GUIText)original;
-			text = o.text; font = (Font)remap(o.font); pixelOffset = o.pixelOffset; anchor = o.anchor; alignment = o.alignment;
+			text = o.text; font = (Font)remap(o.font);
 			m_material = (Material)remap(o.m_material);
 		}
 	}
@@ -392,8 +341,5 @@ namespace UnityEngine
 	{
 		public static Color color { get; set; }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		internal readonly List<Transform> m_children = new List<Transform>();
 		Vector3 m_localPosition = Vector3.zero;
 		Quaternion m_localRotation = Quaternion.identity;
-		Vector3 m_localScale = Vector3.one;
+		Vector3 m_localScale = new Vector3(1, 1, 1);
 
 		internal Transform() { }
 
@@ -38,8 +38,6 @@ namespace UnityEngine
 			if (value != null) value.m_children.Add(this);
 		}
 
-		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
-
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Vector3 position
 		{
@@ -48,35 +46,16 @@ namespace UnityEngine
 		}
 
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
-		public Quaternion rotation
-		{
-			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
-			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
-		}
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		internal Quaternion rotation { get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; } }
 
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 		/// <summary>The product of the scales up the chain (used for collider and renderer sizes).</summary>
-		public Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
-
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-
-		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 eulerAngles) { m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-		public Vector3 TransformPoint(Vector3 p) { return position + p; }
-		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
+		internal Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 
 		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int index) { return m_children[index]; }
 
-		/// <summary>A child by name; "a/b" walks down a path.</summary>
-		public Transform Find(string name)
+		/// <summary>A direct child by name; "a/b" walks down a path.</summary>
+		public Transform FindChild(string name)
 		{
 			if (name == null) return null;
 			Transform cur = this;
@@ -91,19 +70,8 @@ namespace UnityEngine
 			}
 			return cur;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_parent) if (ReferenceEquals(t, parent)) return true;
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray()) c.parent = null;
-		}
-
+		/// <summary>The children, in the order they were parented.</summary>
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		internal override void CopySettings(Component original, Func<object, object> remap)

@@ -35,7 +35,7 @@ namespace UnityEngine
 			Network.Reset();
 			NetworkPeer.Reset();
 			PlayerPrefs.SetFile(prefsFile);
-			Printed = new List<string>();
+			if (Printed == null) Printed = new List<string>(); else Printed.Clear();
 		}
 
 		/// <summary>
@@ -76,8 +76,18 @@ namespace UnityEngine
 			Engine.StartPass();
 			Engine.UpdatePass("LateUpdate");
 			Camera.VisibilityPass();
-			Engine.ResumeWaiting<WaitForEndOfFrame>();
 			Engine.DestroyPass();
+		}
+
+		/// <summary>
+		/// Makes the object (with its children) a prefab asset, as the project's prefabs are: it leaves
+		/// the scene (no messages, not found by Find or FindObjectsOfType, no physics, no rendering)
+		/// and is only there to be cloned by Instantiate. Clones are scene objects and keep its active
+		/// flag. Call it while building, before LoadScene.
+		/// </summary>
+		public static void MakePrefab(GameObject root)
+		{
+			Engine.MakePrefab(root);
 		}
 
 		/// <summary>OnApplicationPause(paused) to every enabled behaviour of an active object.</summary>

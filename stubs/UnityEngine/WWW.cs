@@ -8,9 +8,8 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
-		readonly string m_url;
 		readonly Task<Result> m_task;
 		Texture2D m_texture;
 
@@ -18,13 +17,10 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			m_url = url;
 			m_task = Fetch(url);
 		}
 
-		public string url { get { return m_url; } }
 		public bool isDone { get { return m_task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 
 		/// <summary>Null when the download succeeded; the failure otherwise (e.g. "404 Not Found").</summary>
 		public string error { get { return isDone ? m_task.Result.error : null; } }
@@ -44,8 +40,6 @@ namespace UnityEngine
 				return m_texture;
 			}
 		}
-
-		public void Dispose() { }
 
 		static async Task<Result> Fetch(string url)
 		{
