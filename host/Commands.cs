@@ -185,7 +185,7 @@ public static class Commands
 		if (menu.GameTitle.gameObject.active) UnityPlayer.Print("Title: " + menu.Title);
 		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 		{
-			if (OnScreen(t) && !string.IsNullOrEmpty(t.text) && t != menu.TitleText && t != menu.TitleTextShadow)
+			if (OnScreen(t) && t.renderer.enabled && !string.IsNullOrEmpty(t.text) && t != menu.TitleText && t != menu.TitleTextShadow)
 				UnityPlayer.Print("Text " + t.name + ": " + t.text.Replace("\n", " / "));
 		}
 		Plain p = Plain.main;
@@ -194,7 +194,7 @@ public static class Commands
 			Vector3 pos = p.MyTransform.position;
 			UnityPlayer.Print(string.Format(CultureInfo.InvariantCulture,
 				"Plane: {0} at {1:0},{2:0} frame {3} fuel needle {4:0} lives {5} score {6}",
-				p.State, pos.x, pos.y, p.PlainSprite.CurrentFrame, p.FeulIndc.localRotation.eulerAngles.z, p.Life, p.Score));
+				p.State, pos.x, pos.y, p.PlainSprite.CurrentFrame, p.FeulIndc.localPosition.x, p.Life, p.Score));
 		}
 		foreach (Target t in UnityEngine.Object.FindObjectsOfType(typeof(Target)))
 		{

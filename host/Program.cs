@@ -7,10 +7,16 @@ public static class Program
 {
 	public static void Main(string[] args)
 	{
-		int seed = args.Length > 0 ? int.Parse(args[0]) : Environment.TickCount;
-		Scene.Load(seed, Environment.GetEnvironmentVariable("GAME_PREFS") ?? "game.prefs");
-		Commands.Wait(1f);
+		Boot(args.Length > 0 ? int.Parse(args[0]) : Environment.TickCount, Environment.GetEnvironmentVariable("GAME_PREFS") ?? "game.prefs");
 		string line;
 		while ((line = Console.ReadLine()) != null && Commands.Run(line)) { }
+	}
+
+	/// <summary>Loads the scene and lets the device run its first second.</summary>
+	public static void Boot(int seed, string prefsFile)
+	{
+		Commands.Reset();
+		Scene.Load(seed, prefsFile);
+		Commands.Wait(1f);
 	}
 }

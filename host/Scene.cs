@@ -80,7 +80,10 @@ public static class Scene
 		UnityPlayer.LoadScene();
 	}
 
-	/// <summary>Layer names and the collision matrix.</summary>
+	/// <summary>
+	/// Layer names and the collision matrix. The tags the scene uses ("MainCamera", "Camera Enter",
+	/// "Bullet", "Plain", "Feul", "Match Line", "Jet") need no declaring in the engine stand-in.
+	/// </summary>
 	static void Settings()
 	{
 		for (int i = 0; i < LayerNames.Length; i++)
@@ -128,7 +131,7 @@ public static class Scene
 		gm.TimeScalePause = true;
 		gm.SaveCalibrationSetting = true;
 		gm.PauseOnFocuseLost = true;
-		gm.AppName = "River Raid";
+		gm.AppName = "River Shooter";
 		gm.LiteVersionStoreID = "500000001";
 		gm.FullVersionStoreID = "500000002";
 		gm.BundleVersion = "1.0";
@@ -156,7 +159,6 @@ public static class Scene
 
 		Acheivements ach = Make("Achievements", null, 0, 0, 0).AddComponent<Acheivements>();
 		ach.AchievementsGeneralString = "com.example.airfox.achievement.";
-		ach.GameCenterName = "River Raid";
 		ach.Titles = new string[Achievements.GetLength(0)];
 		ach.Messages = new string[Achievements.GetLength(0)];
 		for (int i = 0; i < ach.Titles.Length; i++)
@@ -204,7 +206,8 @@ public static class Scene
 	/// The plane (150 below the view's centre) with its sprite (frames: level, right, left, crash),
 	/// trigger, bullet and the fantasy mode's two side bullets; the game's screen: score and lives,
 	/// fuel gauge, pause (501), the arrow pad (601 left, 602 right, 603 up, 604 down) and the retro
-	/// stick (605; its centre is 60 below the button, where a touch divides by zero).
+	/// stick (605: the stick's centre, ControlRetroRoot, is 60 below the button's place; a touch right
+	/// on the centre would divide by zero in Plain.CRetroTouch).
 	/// </summary>
 	static GameUI BuildPlain(Transform move)
 	{
@@ -237,7 +240,6 @@ public static class Scene
 		p.BulletSpeed = 1500;
 		p.IdleSpeed = 200;
 		p.PlainSpeed = new Vector2(300, 100);
-		p.AccSpeed = new Vector2(2, 3);
 		p.MaxClamp = new Vector2(0.4f, 0.4f);
 		p.StartPosition = new Vector3(0, -150, 0);
 		p.StartBullet = new Vector3(0, 30, 1);
@@ -246,7 +248,6 @@ public static class Scene
 		p.RestartAnimTime = 1;
 		p.StartLife = 3;
 		p.ExtraLifeScore = 10000;
-		p.MoveControlSensitivity = 2;
 		p.FantasyColorsStayTime = 1;
 		p.FantasyColorsLerpTime = 0.5f;
 		p.FantasyColors = new Color[] { Color.red, Color.green, Color.blue, Color.cyan, Color.magenta, Color.yellow };
@@ -306,8 +307,9 @@ public static class Scene
 	/// <summary>
 	/// The map prefabs. Each runs from its bottom pivot (y 0) to its top pivot (MapLength); banks
 	/// {x, y, width, height} crash the plane; battle areas {x, y (centre), width, height, enemies, jet}
-	/// fill the river. Only the first area may reach the camera's trigger while the plane waits at the
-	/// start (it reaches y 720), since the others are armed by it as the plane flies.
+	/// fill the river. While the plane waits at a map's start the camera's trigger reaches y 720 of the
+	/// map: only the first area (armed by MapManager) may lie that low, the others are armed by the
+	/// trigger as the plane flies (an area it meets while the plane is not flying stays unarmed).
 	/// </summary>
 	static readonly string[] MapNames = { "Map A", "Map B", "Map 1", "Map 2" };
 	static readonly float[][,] MapBanks = {
@@ -337,8 +339,6 @@ public static class Scene
 		mm.MapAlphabet = new Map[] { maps[0], maps[1] };
 		mm.MapNumeric = new Map[] { maps[2], maps[3] };
 		mm.MapStartY = 0;
-		mm.MinSpeed = 1;
-		mm.MaxSpeed = 20;
 		mm.TrailVersionMaxBridges = 8;
 		mm.SpeedSegments = new int[] { 0, 3, 6, 10 };
 		mm.SegmentSpeedPercent = new int[] { 0, 30, 60, 100 };
@@ -373,7 +373,7 @@ public static class Scene
 	/// <summary>Map prefab i: alphabet maps (MapIndex 100 + i) first, then numeric ones (MapIndex i).</summary>
 	static Map MapPrefab(int i)
 	{
-		GameObject go = Make(MapNames[i], null, 0, -10000 - 3000 * i, 10);
+		GameObject go = Make(MapNames[i], null, 0, -10000, 10);
 		Map map = go.AddComponent<Map>();
 		map.MapIndex = i < 2 ? 100 + i : i - 2;
 		map.MapTransform = go.transform;
@@ -412,7 +412,7 @@ public static class Scene
 			area.Ship = area.Heli = area.Feul = area.Movable = true;
 			map.Areas[k] = area;
 		}
-		go.SetActiveRecursively(false);
+		Prefab(go);
 		return map;
 	}
 
@@ -430,7 +430,7 @@ public static class Scene
 		t.MyCollider = Box(go, w, h, Deep);
 		Tag(go, tag, EnemyLayer);
 		t.DestroyAnim = Anim("Explosion", go.transform, 0, 0, -1, 64, 64, 4, 12, AnimationEndAct.Disable);
-		go.SetActiveRecursively(false);
+		Prefab(go);
 		return go;
 	}
 
@@ -451,7 +451,6 @@ public static class Scene
 		GameObject go = Make("Multiplayer", null, 0, 0, 0);
 		Multiplayer mp = go.AddComponent<Multiplayer>();
 		mp.myNetwork = go.AddComponent<NetworkView>();
-		mp.Mode = MultiplayerMode.WiFi;
 		mp.MaxPlayers = 4;
 		mp.PlayerColors = new Color[] { Color.yellow, Color.cyan, Color.magenta, Color.green };
 
@@ -461,8 +460,7 @@ public static class Scene
 		sh.ShadowPlain = Framed("Shadow Plain", shadow.transform, 0, 0, 0, 64, 64, 4);
 		sh.Bullet = Sprite("Shadow Bullet", shadow.transform, 0, 30, 1, 6, 24);
 		sh.BulletTransform = sh.Bullet.transform;
-		sh.PlayerName = "GALVELIO";
-		shadow.SetActiveRecursively(false);
+		Prefab(shadow);
 		mp.ShadowPrefab = sh;
 	}
 
@@ -476,8 +474,8 @@ public static class Scene
 		Transform root = Make("Menu Root", move, 0, 0, 40).transform;
 		NSprite background = Sprite("Menu Background", root, 0, 0, 10, 960, 640);
 		NSprite title = Sprite("Game Title", root, 35, 200, 0, 480, 110);
-		TextMesh titleText = Text("Title", root, 0, 295, -2, "River Raid");
-		TextMesh titleShadow = Text("Title Shadow", root, 2, 293, -1, "River Raid");
+		TextMesh titleText = Text("Title", root, 0, 295, -2, "River Shooter");
+		TextMesh titleShadow = Text("Title Shadow", root, 2, 293, -1, "River Shooter");
 		NSprite black = Sprite("Black Screen", move, 0, 0, 10, 960, 640);
 		black.VertexColor = Color.black;
 
@@ -487,7 +485,6 @@ public static class Scene
 		List<MenuPage> pages = new List<MenuPage>();
 		AirFoxUIMenu af = Make("AirFox UI Menu", null, 0, 0, 0).AddComponent<AirFoxUIMenu>();
 		af.CalibrateRadius = 50;
-		af.AdvertiseTimeToUnlock = 3;
 		af.CalibratePlain = calibratePlain;
 		af.Pause = game.Pause.transform;
 		af.AlarmFuel = game.Fuel;
@@ -497,7 +494,7 @@ public static class Scene
 		Transform p;
 
 		p = PageRoot(root, "Main Menu");
-		foreach (int id in new int[] { 101, 131, 132, 100, 102, 103, 104, 106, 108, 110, 201, 202, 203, 204, 208, 213, 216, 217 })
+		foreach (int id in new int[] { 101, 131, 132, 100, 102, 103, 104, 106, 108, 110, 182, 201, 202, 203, 204, 208, 213, 216, 217 })
 			Button<TapButton>(id, p, Vector3.zero);
 		af.BtnSecrets = Button<TapButton>(-1, p, Vector3.zero, 40, 40).gameObject;
 		Button<TapButton>(-2, p, Vector3.zero, 40, 40);
@@ -620,14 +617,9 @@ public static class Scene
 		menu.EndResultShadow = endShadow;
 		menu.PauseGame = game.Pause;
 		menu.YiPhone = 0;
-		menu.YiPad = 7;
-		menu.TitleYFull = 250;
 		menu.TitleYLite = 180;
-		menu.TitleYLitePad = 210;
 		menu.PageChangeTime = 0.5f;
 		menu.SafeDeltaX = 700;
-		menu.MailSubject = "River Raid";
-		menu.MailBody = "Play River Raid with me!";
 
 		game.Plain.ScoreEndMultiMesh = endMulti;
 		game.Plain.ScoreRemoteEndMesh = endRemote;
@@ -649,10 +641,6 @@ public static class Scene
 		w.OpenedX = 480;
 		w.OutViewX = -100;
 		w.RootZ = -5;
-		w.LeftHanded = true;
-		w.AutoSubmitScores = true;
-		w.AutoCalibrateOnStart = true;
-		w.Mode = ControlMode.Tilt;
 		w.MutePos = w.MuteFXPos = new Vector3(-15, 0, -1);
 		w.UnMutePos = w.UnMutFXPos = new Vector3(15, 0, -1);
 
@@ -712,6 +700,13 @@ public static class Scene
 		if (parent != null) go.transform.parent = parent;
 		go.transform.localPosition = new Vector3(x, y, z);
 		return go;
+	}
+
+	/// <summary>Makes go a prefab asset (out of the scene, only cloned), inactive as its clones start.</summary>
+	static void Prefab(GameObject go)
+	{
+		go.SetActiveRecursively(false);
+		UnityPlayer.MakePrefab(go);
 	}
 
 	static void Tag(GameObject go, string tag, int layer)

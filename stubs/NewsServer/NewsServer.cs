@@ -98,7 +98,7 @@ public class NewsServer : IDisposable
 		}
 		
 		if(job == "open") {
-			return "<html><head><title>River Raid News &amp; Events</title></head><body><h1>River Raid News &amp; Events</h1><p>"
+			return "<html><head><title>News &amp; Events</title></head><body><h1>News &amp; Events</h1><p>"
 				+ (string.IsNullOrEmpty(latest) ? "No news." : "Latest news: " + WebUtility.HtmlEncode(latest)) + "</p></body></html>";
 		}
 		

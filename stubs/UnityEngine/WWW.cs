@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (not the engine itself): WWW does a real HTTP GET with
 // System.Net.Http, through the proxy named by the http_proxy environment variable when it is set.
+// The download is made when the WWW is created (the frame waits for it), so that frames driven
+// faster than real time still see it done at the next one, as a coroutine's `yield return www` does.
 using System;
 using System.Net;
 using System.Net.Http;
@@ -10,22 +12,22 @@ namespace UnityEngine
 {
 	public sealed class WWW
 	{
-		readonly Task<Result> m_task;
+		readonly Result m_result;
 		Texture2D m_texture;
 
 		sealed class Result { public byte[] bytes = new byte[0]; public string error; }
 
 		public WWW(string url)
 		{
-			m_task = Fetch(url);
+			m_result = Fetch(url).GetAwaiter().GetResult();
 		}
 
-		public bool isDone { get { return m_task.IsCompleted; } }
+		public bool isDone { get { return true; } }
 
 		/// <summary>Null when the download succeeded; the failure otherwise (e.g. "404 Not Found").</summary>
-		public string error { get { return isDone ? m_task.Result.error : null; } }
-		public byte[] bytes { get { return isDone ? m_task.Result.bytes : new byte[0]; } }
-		public string text { get { return isDone ? Encoding.UTF8.GetString(m_task.Result.bytes) : string.Empty; } }
+		public string error { get { return m_result.error; } }
+		public byte[] bytes { get { return m_result.bytes; } }
+		public string text { get { return Encoding.UTF8.GetString(m_result.bytes); } }
 
 		/// <summary>A placeholder texture of the downloaded image's size (8x8 when it is not a PNG or JPEG).</summary>
 		public Texture2D texture
@@ -35,7 +37,7 @@ namespace UnityEngine
 				if (m_texture == null)
 				{
 					m_texture = new Texture2D(8, 8);
-					if (isDone) m_texture.LoadImage(m_task.Result.bytes);
+					m_texture.LoadImage(m_result.bytes);
 				}
 				return m_texture;
 			}
