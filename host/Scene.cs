@@ -141,7 +141,8 @@ public static class Scene
 
 		DeviceManager dm = core.GetComponent<DeviceManager>();
 		dm.Orientation = iPhoneOrientationGalvelio.Landscape;
-		dm.UnityRotate = true;
+		// The screen takes the device's orientation at start and then keeps it, so flip screen (205) holds.
+		dm.UnityRotate = false;
 
 		FingerManager fm = core.GetComponent<FingerManager>();
 		fm.ForceMouseTouch = false;
@@ -451,7 +452,9 @@ public static class Scene
 		GameObject go = Make("Multiplayer", null, 0, 0, 0);
 		Multiplayer mp = go.AddComponent<Multiplayer>();
 		mp.myNetwork = go.AddComponent<NetworkView>();
-		mp.MaxPlayers = 4;
+		// A two-player match: OtherPlayer, the shadow's arrow (fed by every slot that is not this
+		// device's) and the end page each know one other player.
+		mp.MaxPlayers = 2;
 		mp.PlayerColors = new Color[] { Color.yellow, Color.cyan, Color.magenta, Color.green };
 
 		GameObject shadow = Make("Shadow", null, 0, -10000, 0);

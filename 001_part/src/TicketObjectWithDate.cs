@@ -30,7 +30,7 @@ public class TicketObjectWithDate : MonoBehaviour{
 		{
 			tickets_used = PlayerPrefs.GetInt(PPTicketCount, 0);
 			//发现过期
-			if((DateTime.Now - last_use).Days > PeriodDayLength)
+			if((DateTime.Now - last_use).Days >= PeriodDayLength)
 			{	//清零memory
 				tickets_used = 0;
 				last_use = DateTime.Now;
@@ -51,6 +51,7 @@ public class TicketObjectWithDate : MonoBehaviour{
 		{
 			tickets_used++;
 			PlayerPrefs.SetInt(PPTicketCount, tickets_used);
+			PlayerPrefs.SetString(PPTicketDate, last_use.ToShortDateString());
 		}
 		else
 		{

@@ -166,6 +166,18 @@ public class Camera2D : MonoBehaviour
 			
 			size = GetVectorSizeForScreenMode(DeviceScreenSimulation.Droid_1280x720);
 			break;
+		case Camera2DMode.Droid_480x800:
+			
+			size = GetVectorSizeForScreenMode(DeviceScreenSimulation.Droid_480x800);
+			break;
+		case Camera2DMode.Droid_320x480:
+			
+			size = GetVectorSizeForScreenMode(DeviceScreenSimulation.Droid_320x480);
+			break;
+		case Camera2DMode.Droid_1280x800:
+			
+			size = GetVectorSizeForScreenMode(DeviceScreenSimulation.Droid_1280x800);
+			break;
 			
 		}
 		

@@ -193,6 +193,7 @@ public class GameManager : MonoBehaviour {
 		// calls SetPause(false).
 		if(state) { 
 			_waspaused = true;
+			SaveInternalSettings();
 			if(PauseOnFocuseLost) {
 				SetPause(true);
 			}
