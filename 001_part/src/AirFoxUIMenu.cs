@@ -1353,8 +1353,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	
 	public void ShowTrailMessageAndCloseOnAnswer() {
 		XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult obj) {
-			// The game is closed whatever the player answers. The store opens only for the second
-			// button.
+			// The game is closed whatever the player answers. The store opens only for Yes.
 			Plain.main.EndGameFromTrailFreeze();
 			
 			if(obj == XcodeMessageResult.Yes) {
