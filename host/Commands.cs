@@ -30,7 +30,6 @@ public static class Commands
 			touches[i].fingerId = fingers[i].id;
 			touches[i].position = fingers[i].pos;
 			touches[i].phase = fingers[i].phase;
-			touches[i].tapCount = 1;
 		}
 		Input.touches = touches;
 		UnityPlayer.Frame(FrameTime);

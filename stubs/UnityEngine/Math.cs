@@ -43,7 +43,6 @@ namespace UnityEngine
 		internal float this[int i] { get { return i == 0 ? x : i == 1 ? y : z; } }
 		internal float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
 		internal Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		internal static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z)); }
 		internal static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z)); }
 

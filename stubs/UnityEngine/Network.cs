@@ -247,7 +247,6 @@ namespace UnityEngine
 
 		/// <summary>A remote server listens at ip:port, so Network.Connect to it succeeds.</summary>
 		public static void AddServer(string ip, int port) { s_servers[Key(ip, port)] = new RemoteServer(); }
-		public static void RemoveServer(string ip, int port) { s_servers.Remove(Key(ip, port)); }
 
 		/// <summary>
 		/// While this device is a server: a client at that address joins. Returns its player; the

@@ -30,14 +30,12 @@ namespace UnityEngine
 		public Vector3 center = Vector3.zero;
 		public Vector3 size = new Vector3(1, 1, 1);
 
-		/// <summary>World box: the position plus the center, both sizes scaled by the transform's scale.</summary>
+		/// <summary>World box: the position plus the center, of the collider's size.</summary>
 		public override Bounds bounds
 		{
 			get
 			{
-				Vector3 s = transform.lossyScale;
-				Vector3 sz = Vector3.Scale(size, s);
-				return new Bounds(transform.position + Vector3.Scale(center, s), new Vector3(Math.Abs(sz.x), Math.Abs(sz.y), Math.Abs(sz.z)));
+				return new Bounds(transform.position + center, size);
 			}
 		}
 
@@ -94,12 +92,6 @@ namespace UnityEngine
 			if (string.IsNullOrEmpty(layerName)) return -1;
 			for (int i = 0; i < 32; i++) if (names[i] == layerName) return i;
 			return -1;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer < 0 || layer > 31) return string.Empty;
-			return names[layer];
 		}
 
 		public override string ToString() { return m_Mask.ToString(); }

@@ -157,7 +157,7 @@ namespace UnityEngine
 		}
 
 
-		/// <summary>World box: the mesh's bounds (MeshFilter) at the transform's position and scale, else a point.</summary>
+		/// <summary>World box: the mesh's bounds (MeshFilter) at the transform's position, else a point.</summary>
 		public virtual Bounds bounds
 		{
 			get
@@ -166,9 +166,7 @@ namespace UnityEngine
 				MeshFilter mf = m_gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter;
 				if (mf == null || mf.mesh == null) return new Bounds(pos, Vector3.zero);
 				Bounds mb = mf.mesh.bounds;
-				Vector3 s = transform.lossyScale;
-				Vector3 size = Vector3.Scale(mb.size, s);
-				return new Bounds(pos + Vector3.Scale(mb.center, s), new Vector3(Math.Abs(size.x), Math.Abs(size.y), Math.Abs(size.z)));
+				return new Bounds(pos + mb.center, mb.size);
 			}
 		}
 

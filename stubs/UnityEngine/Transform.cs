@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal readonly List<Transform> m_children = new List<Transform>();
 		Vector3 m_localPosition = Vector3.zero;
 		Quaternion m_localRotation = Quaternion.identity;
-		Vector3 m_localScale = new Vector3(1, 1, 1);
 
 		internal Transform() { }
 
@@ -48,9 +47,7 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		internal Quaternion rotation { get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; } }
 
-		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
 		/// <summary>The product of the scales up the chain (used for collider and renderer sizes).</summary>
-		internal Vector3 lossyScale { get { return m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale); } }
 
 		public int childCount { get { return m_children.Count; } }
 
@@ -79,7 +76,6 @@ namespace UnityEngine
 			Transform o = (Transform)original;
 			m_localPosition = o.m_localPosition;
 			m_localRotation = o.m_localRotation;
-			m_localScale = o.m_localScale;
 		}
 	}
 }
