@@ -199,8 +199,7 @@ public class GameplayTests
 	public void ScoreReachingExtraLifeScoreGivesOneExtraLife()
 	{
 		Play.Start();
-		PlayerPrefs.SetInt(Plain.PPScore, 9980);
-		PlayerPrefs.SetInt(Plain.PPLife, 2);
+		Play.Saved(0, 9980, 2);
 		Assert.Contains("lives 2 score 9980", Plane("tap 131\ntap 141\ntap 145\nwait 1"));
 		Play.Do("touch 700 100\nrelease\ntilt 0 -0.2\nwait 0.3\ntilt 0 0\ntouch 700 100\nwait 0.15\nrelease");
 		Assert.Contains("lives 3 score 10070", Plane("wait 0.3"));

@@ -101,9 +101,7 @@ public class MenuJobsTests
 	{
 		if (!keep) Play.Start();
 		PlayerPrefs.SetInt(AirFoxUIMenu.PPBestScore, 45000);
-		PlayerPrefs.SetInt(Plain.PPLevel, 6);
-		PlayerPrefs.SetInt(Plain.PPScore, 500);
-		PlayerPrefs.SetInt(Plain.PPLife, 2);
+		Play.Saved(6, 500, 2);
 		Play.Start(true);
 	}
 

@@ -23,6 +23,14 @@ public static class Play
 		return UnityPlayer.Printed.GetRange(from, UnityPlayer.Printed.Count - from);
 	}
 
+	/// <summary>A saved classic game, as an earlier run leaves it (Load, 141, continues it).</summary>
+	public static void Saved(int level, int score, int life)
+	{
+		PlayerPrefs.SetInt(Plain.PPLevel, level);
+		PlayerPrefs.SetInt(Plain.PPScore, score);
+		PlayerPrefs.SetInt(Plain.PPLife, life);
+	}
+
 	/// <summary>The printed line that contains part, or null.</summary>
 	public static string Line(List<string> printed, string part)
 	{

@@ -8,19 +8,11 @@ public class ProgressTests
 	const string Ach = "reportAchievement(com.example.airfox.achievement.";
 	const string FullPage = "OpenURL: https://play.google.com/store/apps/details?id=com.example.airfox";
 
-	/// <summary>A saved classic game, as an earlier run leaves it (Load, 141, continues it).</summary>
-	static void Saved(int level, int score, int life)
-	{
-		PlayerPrefs.SetInt(Plain.PPLevel, level);
-		PlayerPrefs.SetInt(Plain.PPScore, score);
-		PlayerPrefs.SetInt(Plain.PPLife, life);
-	}
-
 	/// <summary>Loads the saved game at area 7 and flies (through whatever is in the way) to its bridge, the trial's last.</summary>
 	static void FlyToTheTrialLimit()
 	{
 		Play.Start();
-		Saved(7, 4000, 3);
+		Play.Saved(7, 4000, 3);
 		Play.Do("tap 131\ntap 141\ntap 145\nwait 1.2");
 		Plain.main.ForceNoCrash = true;
 		Play.Do("tilt 0.4 0\ntouch 700 100\nrelease\nwait 6.5");
@@ -202,7 +194,7 @@ public class ProgressTests
 		Assert.Equal("Page: End Game Single", Play.Line(no, "Page:"));
 		Assert.DoesNotContain(FullPage, no);
 		// A saved game from area 4 left from the menu without a record: the offer, once.
-		Saved(5, 100, 2);
+		Play.Saved(5, 100, 2);
 		var offer = Play.Do("tap 122\ntap 131\ntap 141\ntap 145\nwait 1.2\ntap 501\ntap 122");
 		Assert.NotNull(Play.Line(offer, "River Raid HD Full Version"));
 		Assert.Contains(FullPage, Play.Do("answer 4"));
