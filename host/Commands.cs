@@ -181,11 +181,21 @@ public static class Commands
 	{
 		UIMenu menu = UIMenu.main;
 		UnityPlayer.Print("Page: " + (menu.isMenuOpen ? menu.CurrentPageName : "(game)"));
+		foreach (Scroller s in UnityEngine.Object.FindObjectsOfType(typeof(Scroller)))
+		{
+			if (menu.isMenuOpen && s.RootTransform.name == menu.CurrentPageName && s.RootTransform.localPosition.y != 0)
+				UnityPlayer.Print(string.Format(CultureInfo.InvariantCulture, "Scrolled: {0:0.#}", s.RootTransform.localPosition.y));
+		}
 		if (menu.GameTitle.gameObject.active) UnityPlayer.Print("Title: " + menu.Title);
 		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 		{
 			if (OnScreen(t) && t.renderer.enabled && !string.IsNullOrEmpty(t.text) && t != menu.TitleText && t != menu.TitleTextShadow)
 				UnityPlayer.Print("Text " + t.name + ": " + t.text.Replace("\n", " / "));
+		}
+		foreach (GUIText t in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
+		{
+			if (t.gameObject.active && t.enabled && !string.IsNullOrEmpty(t.text))
+				UnityPlayer.Print("Text " + t.name + ": " + t.text.Trim().Replace("\n", " / "));
 		}
 		Plain p = Plain.main;
 		if (p.GameUI.active)

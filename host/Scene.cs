@@ -156,6 +156,7 @@ public static class Scene
 		sm.MusicSounds = new AudioClip[] { new AudioClip("music", 90f) };
 
 		Make("URLConnection", null, 0, 0, 0).AddComponent<URLConnection>();
+		Make("FPS", null, 0, 0, 0).AddComponent<FPS>();
 		Make("Leaderboard Manager", null, 0, 0, 0).AddComponent<LeaderboardManager>();
 
 		Acheivements ach = Make("Achievements", null, 0, 0, 0).AddComponent<Acheivements>();
@@ -552,6 +553,10 @@ public static class Scene
 		af.StatScore = st[0]; af.StatPlayTime = st[1]; af.StatLevel = st[2]; af.StatEnemies = st[3]; af.StatFeul = st[4];
 		af.StatDistance = st[5]; af.StatShips = st[6]; af.StatHelis = st[7]; af.StatAero = st[8];
 		pages.Add(Page(p, true, false));
+		// The statistics list is dragged up and down while the menu is open, and springs back.
+		Scroller scroller = Make("Statistics Scroller", null, 0, 0, 0).AddComponent<Scroller>();
+		scroller.RootTransform = p;
+		scroller.RootHandle = p.gameObject.AddComponent<GOAnimator>();
 
 		p = PageRoot(root, "End Game Single");
 		foreach (int id in new int[] { 102, 122, 123 })

@@ -112,6 +112,59 @@ public class FrameworkJobsTests
 	}
 
 	[Fact]
+	public void TweensEaseToTheirEndsLoopWithoutACountAndRunTheirEndActions()
+	{
+		Play.Start();
+		GOAnimator panel = OptionsWnd.main.RootAnimator;
+		float[] half = { .5f, .125f, .875f, .5f }; // Linear, CubicIn, CubicOut, CubicInOut half way
+		for (int i = 0; i < half.Length; i++)
+		{
+			panel.transform.localPosition = Vector3.zero;
+			panel.MoveTo(new Vector3(80, 0, 0), ActionSetting.ParamsGOAnimator(1, 1, false, (EaseMode)i, AnimatorEndAct.Nothing, null));
+			Play.Do("wait 0.5");
+			Assert.Equal(80 * half[i], panel.transform.localPosition.x, 0.5);
+			Play.Do("wait 0.6");
+			Assert.Equal(80, panel.transform.localPosition.x);
+		}
+		int loops = 0;
+		panel.MoveTo(Vector3.zero, ActionSetting.ParamsGOAnimator(.2f, 0, true, EaseMode.Linear, AnimatorEndAct.DisableGOResc, (a, e) => { if (e == AnimatorEvent.EndLoop) loops++; }));
+		Play.Do("wait 1.1");
+		Assert.True(panel.isMoving() && loops == 5); // no count: it never ends
+		panel.MoveTo(Vector3.zero, ActionSetting.ParamsGOAnimator(.2f, 1, false, EaseMode.Linear, AnimatorEndAct.DisableGOResc, null));
+		Play.Do("wait 0.3");
+		Assert.False(OptionsWnd.main.ArrowObj.gameObject.active); // the panel and all under it
+
+		ASprite half0 = MapBridge.main.DestroyLeft; // 4 frames, the second one its default
+		AnimFrame anim = half0.Animations[0];
+		anim.DefaultFrame = 1;
+		AnimationEndAct[] acts = { AnimationEndAct.DefaultFrame, AnimationEndAct.FirstFrame, AnimationEndAct.LastFrame, AnimationEndAct.Nothing };
+		float[] x = { .25f, 0, .75f, 0 }; // the last frame played is (3 + 1) % 4
+		for (int i = 0; i < acts.Length; i++)
+		{
+			anim.EndAction = acts[i];
+			half0.PlayAnim(0);
+			Play.Do("wait 0.4");
+			Assert.Equal(x[i], half0.ManualCoord.x);
+		}
+		anim.PlayCount = 0;
+		anim.PlayEase = EaseMode.CubicOut;
+		half0.PlayAnim(0);
+		Play.Do("wait 0.6");
+		Assert.Equal(0, half0.ManualCoord.x); // 0.8 into its second pass, eased to frame 3, shifted to 0
+		Assert.True(half0.isAnimPlaying());
+		anim.PlayCount = 1;
+		anim.EndAction = AnimationEndAct.DisableResc;
+		half0.PlayAnim(0);
+		Play.Do("wait 0.4");
+		Assert.False(half0.gameObject.active);
+		anim.EndAction = AnimationEndAct.Destroy;
+		half0.gameObject.active = true;
+		half0.PlayAnim(0);
+		Play.Do("wait 0.4");
+		Assert.Null(GameObject.Find("Bridge Left"));
+	}
+
+	[Fact]
 	public void Camera2DModesSetTheirOrthographicProjection()
 	{
 		Play.Start();
@@ -249,9 +302,12 @@ public class FrameworkJobsTests
 		R[] press = { R.Yes, R.Cancel, R.Retry, R.OK, R.Sure, R.Never, R.Later, R.CustomButton2, R.WithTextButton1 };
 		for (int type = 1; type <= 7; type++) // YesNo to NeverSureLater
 		{
-			xb.ShowMessageBox((XcodeMessageType)type, "Box", "", r => got.Add(r));
+			int id = xb.ShowMessageBox((XcodeMessageType)type, "Box", "", r => got.Add(r));
+			Assert.True(xb.isMessageOpen(id));
 			Play.Do("answer " + (int)press[type - 1]);
+			Assert.False(xb.isMessageOpen(id));
 		}
+		Assert.Equal(-1, xb.ShowMessageBox(XcodeMessageType.Custom, "Box", "", null)); // its labels are missing
 		xb.CloseMessage(xb.ShowMessageBox(XcodeMessageType.Waiting, "Wait", "", null), 0); // no buttons
 		Assert.False(xb.isAnyMessageOpen());
 		xb.ShowCustomMessage("Pick", "", null, "A", "B", r => got.Add(r));
@@ -289,7 +345,6 @@ public class FrameworkJobsTests
 		using var server = new NewsServer(0, "");
 		server.Start();
 		Play.Start();
-		new GameObject("FPS").AddComponent<FPS>();
 		Transform page = GameObject.Find("Main Menu").transform;
 		OnlineGamePrefab game = new GameObject("Promo").AddComponent<OnlineGamePrefab>();
 		game.isOffline = true;
@@ -300,25 +355,30 @@ public class FrameworkJobsTests
 		game.txtDesc = Label("Promo Text", page, -30);
 		game.GameImage = new GameObject("Promo Image").AddComponent<NSprite>();
 		game.GameImageURL = "http://examplestudio.example/online_data/banner.png";
-		Scroller scroller = new GameObject("Scroller").AddComponent<Scroller>();
-		scroller.RootTransform = page;
-		scroller.RootHandle = page.gameObject.AddComponent<GOAnimator>();
+		game.LoadingImageAtlas = new Texture2D(64, 64);
 		List<string> screen = Play.Do("wait 1.1\nlook");
-		Assert.Contains("cFPS:  60", GameObject.Find("FPS & Timing").GetComponent<GUIText>().text);
+		Assert.NotNull(Play.Line(screen, "Text FPS & Timing: FPS:  61   cFPS:  60"));
 		Assert.NotNull(Play.Line(screen, "Text Promo Text: Race the clouds"));
 		game.isOffline = false; // online: its banner is downloaded once
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
 		game.LoadGameImage();
 		Play.Do("wait 0.1");
 		game.LoadGameImage();
-		Environment.SetEnvironmentVariable("http_proxy", null);
 		Assert.Single(server.Requests, r => r.EndsWith("banner.png"));
-		Assert.NotNull(game.GameImage.renderer.material.mainTexture);
+		Assert.Equal(1, game.GameImage.renderer.material.mainTexture.width);
+		server.Stop(); // no server: the loading atlas stays
+		OnlineGamePrefab other = (OnlineGamePrefab)Object.Instantiate(game);
+		other.LoadGameImage();
+		Play.Do("wait 0.1");
+		Environment.SetEnvironmentVariable("http_proxy", null);
+		Assert.Same(game.LoadingImageAtlas, other.GameImage.renderer.material.mainTexture);
 
-		Play.Do("touch 800 100\ndrag 800 250\nwait 0.1"); // 150 up, less the 10 of dead zone
-		Assert.Equal(140, page.localPosition.y, 3);
-		Play.Do("release\nwait 3.1"); // stays 2 s, then returns in 1 s
-		Assert.Equal(0, page.localPosition.y, 3);
+		Play.Do("tap 100\nwait 3\ntouch 480 300\ndrag 480 305\nwait 0.1"); // within the dead zone of 10
+		Assert.Null(Play.Line(Play.Do("look"), "Scrolled"));
+		Assert.Equal("Scrolled: 90", Play.Do("drag 480 400\nwait 0.1\nlook")[1]);
+		Assert.Equal("Scrolled: 200", Play.Do("drag 480 900\nwait 0.1\nlook")[1]);
+		Play.Do("release\nwait 2\ntouch 480 300\ndrag 480 400\nrelease"); // held still 2 s, returning in 1 s
+		Assert.Null(Play.Line(Play.Do("wait 1.1\nlook"), "Scrolled"));
 	}
 
 	[Fact]

@@ -7,6 +7,7 @@
 //   news.php?job=any&news=STAMP  ->  "yes<latest>LATEST</latest>" when the server holds news newer
 //                                    than STAMP, else "no"
 //   news.php?job=open            ->  a plain page with the news
+//   any .png                     ->  a blank 1x1 image (the studio's game banners; their art is not here)
 // LATEST is the stamp of the newest news it holds (a setting; empty means no news). Stamps are
 // compared as text, which orders the game's "yyyy-MM-dd HH:mm:ss" stamps by time.
 // Run: dotnet run --project stubs/NewsServer -- PORT [STAMP]
@@ -75,12 +76,17 @@ public class NewsServer : IDisposable
 		Stop();
 	}
 	
+	// A blank 1x1 PNG file.
+	static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
+	
 	/// <summary>
 	/// What the server answers for this URL: status code and body.
 	/// </summary>
 	public string Answer(Uri url, out int status)
 	{
 		status = 200;
+		if(url.AbsolutePath.EndsWith(".png"))
+			return "image";
 		if(!url.AbsolutePath.EndsWith("news.php")) {
 			status = 404;
 			return "not found";
@@ -153,9 +159,10 @@ public class NewsServer : IDisposable
 					body = Answer(url, out status);
 				}
 				
-				byte[] bytes = Encoding.UTF8.GetBytes(body);
+				bool image = body == "image";
+				byte[] bytes = image ? BlankPng : Encoding.UTF8.GetBytes(body);
 				string head = "HTTP/1.1 " + status + " " + reason(status) + "\r\n"
-					+ "Content-Type: " + (body.StartsWith("<html>") ? "text/html" : "text/plain") + "; charset=utf-8\r\n"
+					+ "Content-Type: " + (image ? "image/png" : (body.StartsWith("<html>") ? "text/html" : "text/plain") + "; charset=utf-8") + "\r\n"
 					+ "Content-Length: " + bytes.Length + "\r\n"
 					+ "Connection: close\r\n\r\n";
 				byte[] headBytes = Encoding.ASCII.GetBytes(head);
