@@ -134,32 +134,32 @@ public class FrameworkJobsTests
 		Play.Do("wait 0.3");
 		Assert.False(OptionsWnd.main.ArrowObj.gameObject.active); // the panel and all under it
 
-		ASprite half0 = MapBridge.main.DestroyLeft; // 4 frames, the second one its default
-		AnimFrame anim = half0.Animations[0];
+		ASprite bridgeHalf = MapBridge.main.DestroyLeft; // 4 frames, the second one its default
+		AnimFrame anim = bridgeHalf.Animations[0];
 		anim.DefaultFrame = 1;
 		AnimationEndAct[] acts = { AnimationEndAct.DefaultFrame, AnimationEndAct.FirstFrame, AnimationEndAct.LastFrame, AnimationEndAct.Nothing };
 		float[] x = { .25f, 0, .75f, 0 }; // the last frame played is (3 + 1) % 4
 		for (int i = 0; i < acts.Length; i++)
 		{
 			anim.EndAction = acts[i];
-			half0.PlayAnim(0);
+			bridgeHalf.PlayAnim(0);
 			Play.Do("wait 0.4");
-			Assert.Equal(x[i], half0.ManualCoord.x);
+			Assert.Equal(x[i], bridgeHalf.ManualCoord.x);
 		}
 		anim.PlayCount = 0;
 		anim.PlayEase = EaseMode.CubicOut;
-		half0.PlayAnim(0);
+		bridgeHalf.PlayAnim(0);
 		Play.Do("wait 0.6");
-		Assert.Equal(0, half0.ManualCoord.x); // 0.8 into its second pass, eased to frame 3, shifted to 0
-		Assert.True(half0.isAnimPlaying());
+		Assert.Equal(0, bridgeHalf.ManualCoord.x); // 0.8 into its second pass, eased to frame 3, shifted to 0
+		Assert.True(bridgeHalf.isAnimPlaying());
 		anim.PlayCount = 1;
 		anim.EndAction = AnimationEndAct.DisableResc;
-		half0.PlayAnim(0);
+		bridgeHalf.PlayAnim(0);
 		Play.Do("wait 0.4");
-		Assert.False(half0.gameObject.active);
+		Assert.False(bridgeHalf.gameObject.active);
 		anim.EndAction = AnimationEndAct.Destroy;
-		half0.gameObject.active = true;
-		half0.PlayAnim(0);
+		bridgeHalf.gameObject.active = true;
+		bridgeHalf.PlayAnim(0);
 		Play.Do("wait 0.4");
 		Assert.Null(GameObject.Find("Bridge Left"));
 	}
@@ -377,7 +377,7 @@ public class FrameworkJobsTests
 		Assert.Null(Play.Line(Play.Do("look"), "Scrolled"));
 		Assert.Equal("Scrolled: 90", Play.Do("drag 480 400\nwait 0.1\nlook")[1]);
 		Assert.Equal("Scrolled: 200", Play.Do("drag 480 900\nwait 0.1\nlook")[1]);
-		Play.Do("release\nwait 2\ntouch 480 300\ndrag 480 400\nrelease"); // held still 2 s, returning in 1 s
+		Play.Do("release\nwait 2\ntouch 480 300\ndrag 480 400\nrelease"); // it stays 2 s, then returns in 1 s; a drag meanwhile is ignored
 		Assert.Null(Play.Line(Play.Do("wait 1.1\nlook"), "Scrolled"));
 	}
 

@@ -85,8 +85,6 @@ public class NewsServer : IDisposable
 	public string Answer(Uri url, out int status)
 	{
 		status = 200;
-		if(url.AbsolutePath.EndsWith(".png"))
-			return "image";
 		if(!url.AbsolutePath.EndsWith("news.php")) {
 			status = 404;
 			return "not found";
@@ -148,6 +146,7 @@ public class NewsServer : IDisposable
 				int status;
 				string body;
 				Uri url = null;
+				bool image = false;
 				if(parts.Length != 3 || parts[0] != "GET") {
 					status = 405;
 					body = "only GET";
@@ -156,10 +155,11 @@ public class NewsServer : IDisposable
 					if(!Uri.TryCreate(parts[1], UriKind.Absolute, out url) || (url.Scheme != "http" && url.Scheme != "https"))
 						url = new Uri("http://" + host + parts[1]);
 					lock(requests) { requests.Add(url.ToString()); }
-					body = Answer(url, out status);
+					image = url.AbsolutePath.EndsWith(".png");
+					status = 200;
+					body = image ? "(blank image)" : Answer(url, out status);
 				}
 				
-				bool image = body == "image";
 				byte[] bytes = image ? BlankPng : Encoding.UTF8.GetBytes(body);
 				string head = "HTTP/1.1 " + status + " " + reason(status) + "\r\n"
 					+ "Content-Type: " + (image ? "image/png" : (body.StartsWith("<html>") ? "text/html" : "text/plain") + "; charset=utf-8") + "\r\n"
