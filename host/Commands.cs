@@ -128,6 +128,8 @@ public static class Commands
 			case "drag": Move(ScreenFinger, new Vector2(F(a[1]), F(a[2]))); break;
 			case "release": Up(ScreenFinger); break;
 			case "tilt": Input.acceleration = new Vector3(F(a[1]), F(a[2]), -1f); Frame(); break;
+			case "offline": Application.internetReachability = NetworkReachability.NotReachable; Frame(); break;
+			case "online": Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; Frame(); break;
 			case "wait": Wait(F(a[1])); break;
 			case "type":
 			case "enter":
@@ -187,6 +189,7 @@ public static class Commands
 				UnityPlayer.Print(string.Format(CultureInfo.InvariantCulture, "Scrolled: {0:0.#}", s.RootTransform.localPosition.y));
 		}
 		if (menu.GameTitle.gameObject.active) UnityPlayer.Print("Title: " + menu.Title);
+		if (OnScreen(AirFoxUIMenu.main.NewsBadge)) UnityPlayer.Print("News badge");
 		foreach (TextMesh t in UnityEngine.Object.FindObjectsOfType(typeof(TextMesh)))
 		{
 			if (OnScreen(t) && t.renderer.enabled && !string.IsNullOrEmpty(t.text) && t != menu.TitleText && t != menu.TitleTextShadow)

@@ -172,7 +172,7 @@ public class FrameworkJobsTests
 		Assert.Equal(2f / 640, Camera.main.projectionMatrix.m11, 6);
 		Screen.width = 1280;
 		Screen.height = 720;
-		float[] w = { 1280, 960, 1024, 1280, 800, 480, 1280, 1185 }, h = { 720, 640, 768, 720, 480, 320, 800, 640 };
+		float[] w = { 1280, 960, 1024, 1280, 800, 480, 1280, 960 + 200 / 1.125f }, h = { 720, 640, 768, 720, 480, 320, 800, 640 };
 		for (int i = 0; i < w.Length; i++) // Automatic, iPhone ... Droid_1280x800, SmartFill
 		{
 			var go = new GameObject("Camera");

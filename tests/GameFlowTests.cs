@@ -48,21 +48,22 @@ public class GameFlowTests
 	public void LastLifeLostOpensTheEndPageWithTheNewBestScore()
 	{
 		Play.Start();
-		Play.Do(NewGame);
-		for (int i = 0; i < 4; i++)
-			Play.Do(Touch + "\nwait 5");
+		Play.Saved(1, 100, 0);
+		Play.Do("tap 131\ntap 141\ntap 145\nwait 1.2\n" + Touch);
 		Plain p = Plain.main;
-		// The end page opens 2.5 s after the last crash and is opened again for a second after.
-		Play.Do("wait 4");
+		// The end page opens 2.5 s after the last crash.
 		var end = Play.Do("look");
+		for (int i = 0; i < 200 && end[0] != "Page: End Game Single"; i++)
+			end = Play.Do("wait 0.1\nlook");
 		Assert.Equal("Page: End Game Single", end[0]);
-		Assert.True(p.Score > 0);
-		Assert.NotNull(Play.Line(end, "Text End Result: " + p.Score + " / 0 / " + p.DestroyedShips + " / " + p.DestroyedHelis + " / 0"));
+		Assert.True(p.Score > 100);
+		Assert.NotNull(Play.Line(end, "Text End Result: " + p.Score + " / 1 / " + p.DestroyedShips + " / " + p.DestroyedHelis + " / 0"));
 		Assert.True(AirFoxUIMenu.main.NewHighscoreBadge.Visible);
 		Assert.Equal(p.DestroyedShips + p.DestroyedHelis, AirFoxUIMenu.main.Statistics_TotalEnemies);
 		Assert.True(AirFoxUIMenu.main.Statistics_Distance > 0);
 
-		var menu = Play.Do("tap 122\nlook");
+		// Leaving at once stays left.
+		var menu = Play.Do("tap 122\nwait 1\nlook");
 		Assert.NotNull(Play.Line(menu, "Text Best Score: " + p.Score));
 		Assert.NotNull(Play.Line(menu, "Text Rank: Airman"));
 		// The game that ended left no save to load.

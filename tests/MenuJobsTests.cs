@@ -173,10 +173,8 @@ public class MenuJobsTests
 		{
 			FacebookAgent.PublishFails = false;
 		}
-		Application.internetReachability = NetworkReachability.NotReachable;
-		Assert.Equal("Message box 2: Network not reachable!", Play.Do("tap 102")[0]);
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
-		Assert.NotNull(Play.Line(Play.Do("answer 1\ntap 131\ntap 143\ntap 102"), "in the new Fantasy Mode!"));
+		Assert.Equal("Message box 2: Network not reachable!", Play.Do("offline\ntap 102")[0]);
+		Assert.NotNull(Play.Line(Play.Do("online\nanswer 1\ntap 131\ntap 143\ntap 102"), "in the new Fantasy Mode!"));
 		UIMenu.main.OpenMenu("End Game Multi"); // as a multiplayer game's end opens it
 		Assert.NotNull(Play.Line(Play.Do("tap 184"), "with my friend and it ended in a tie!"));
 	}
@@ -195,11 +193,9 @@ public class MenuJobsTests
 		Assert.False(GameManager.main.HasPlayerRatedForThisVersion());
 		PlayerPrefs.SetString("Ticket:Rate", DateTime.Now.AddDays(-1).ToShortDateString());
 		SavedRunAtArea6(true);
-		Application.internetReachability = NetworkReachability.NotReachable;
-		Assert.NotNull(Play.Line(Play.Do(EndRun), "Message box 0: Internet connection seems to be offline!"));
+		Assert.NotNull(Play.Line(Play.Do("offline\n" + EndRun), "Message box 0: Internet connection seems to be offline!"));
 		// The game's prompt offers no Never; the bridge's own prompt with it does.
-		Play.Do("answer 1");
-		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+		Play.Do("answer 1\nonline");
 		XcodeBridge.main.ShowRateMessage(GameManager.main.AppName, true);
 		Play.Do("answer " + (int)XcodeMessageResult.Never);
 		Assert.True(GameManager.main.HasPlayerRatedForThisVersion());

@@ -243,6 +243,11 @@ public class MultiplayerTests
 		Assert.NotNull(Play.Line(Play.Do("tap 184"), "I won!"));
 		Event(MultiplayerEvent.ContinueGame, 1);
 		Assert.Equal("Page: End Game Multi", Play.Do("wait 0.1\nlook")[0]);
+
+		// A second match from the WiFi page shares its enemies again.
+		NetworkPeer.SentRPCs.Clear();
+		Play.Do("tap 151\ntap 161\nwait 2");
+		Assert.Contains(NetworkPeer.SentRPCs, r => r.Method == "_recieve_CreateEnemy");
 	}
 
 	[Fact]

@@ -8,11 +8,11 @@ public class ProgressTests
 	const string Ach = "reportAchievement(com.example.airfox.achievement.";
 	const string FullPage = "OpenURL: https://play.google.com/store/apps/details?id=com.example.airfox";
 
-	/// <summary>Loads the saved game at area 7 and flies (through whatever is in the way) to its bridge, the trial's last.</summary>
-	static void FlyToTheTrialLimit()
+	/// <summary>Loads the saved game at this area (7: the trial's last bridge is its own) and flies through whatever is in the way to its bridge.</summary>
+	static void FlyToTheTrialLimit(int area = 7)
 	{
 		Play.Start();
-		Play.Saved(7, 4000, 3);
+		Play.Saved(area, 4000, 3);
 		Play.Do("tap 131\ntap 141\ntap 145\nwait 1.2");
 		Plain.main.ForceNoCrash = true;
 		Play.Do("tilt 0.4 0\ntouch 700 100\nrelease\nwait 6.5");
@@ -82,6 +82,11 @@ public class ProgressTests
 		Assert.NotNull(Play.Line(lite, "Message box 1: River Raid Lite"));
 		Assert.Equal(3, lite.FindAll(l => l == FullPage).Count);
 		Assert.True(GameManager.main.isTrailVersion);
+
+		// A game saved at the limit (left during the slow-down) stops at its next bridge.
+		FlyToTheTrialLimit(8);
+		Assert.NotNull(Play.Line(Play.Do("look"), "Plane: EndLiteVersion"));
+		Assert.Equal(9, MapManager.main.CurrentLevel);
 	}
 
 	[Fact]
@@ -107,15 +112,15 @@ public class ProgressTests
 		WithNews("2026-12-01 10:00:00", news =>
 		{
 			Play.Start();
-			Assert.True(AirFoxUIMenu.main.NewsBadge.gameObject.active);
+			Assert.Contains("News badge", Play.Do("look"));
 			var read = Play.Do("tap 109\nlook");
 			Assert.NotNull(Play.Line(read, "news.php?job=open"));
 			Assert.NotNull(Play.Line(read, "Text Achievement Title: News"));
-			Assert.False(AirFoxUIMenu.main.NewsBadge.gameObject.active);
+			Assert.DoesNotContain("News badge", read);
 			Play.Start(true);
 			Assert.Contains("news=2026-12-01 10:00:00", news.Requests[1]);
 			Assert.False(AirFoxUIMenu.main.GotNews);
-			Assert.False(AirFoxUIMenu.main.NewsBadge.gameObject.active);
+			Assert.DoesNotContain("News badge", Play.Do("look"));
 		});
 	}
 

@@ -854,6 +854,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			
 		case 161: //server start game (3)[STARTREADY]
 			Plain.main.ClassicMode = true;
+			Multiplayer.main.OtherPlayer.ResetPlayingParams();
 			LocalStart();
 			Multiplayer.main.SendEvent(MultiplayerEvent.StartGame, 0);
 			break;

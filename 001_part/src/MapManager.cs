@@ -208,7 +208,7 @@ public class MapManager : MonoBehaviour {
 			Acheivements.main.CheckAchievement(AchievementCheck.CheckLevel);
 		
 		//Check Trail 
-		if(GameManager.main.isTrailVersion && clevel == TrailVersionMaxBridges){
+		if(GameManager.main.isTrailVersion && clevel >= TrailVersionMaxBridges){
 			
 			//Stop Plain
 			Plain.main.TrailCrash();

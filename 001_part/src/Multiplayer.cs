@@ -288,6 +288,7 @@ public class Multiplayer : MonoBehaviour {
 			break;
 		case MultiplayerEvent.StartGame:
 			Plain.main.ClassicMode = true;
+			OtherPlayer.ResetPlayingParams();
 			AirFoxUIMenu.main.LocalStart();
 			break;
 		case MultiplayerEvent.ResetBullet:

@@ -803,8 +803,8 @@ public class Plain : MonoBehaviour
             {
                 if (Life == -1)
                 {
-                    // Runs every frame until EndGameScreen leaves this state, so the coroutine can
-                    // start again on each of those frames during its 1 s wait.
+                    // Moving destroytime on starts EndGameScreen once, not on each frame of its 1 s wait.
+                    this.destroytime = float.MaxValue;
                     this.StartCoroutine(EndGameScreen());
                 }
                 else

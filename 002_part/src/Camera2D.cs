@@ -231,7 +231,7 @@ public class Camera2D : MonoBehaviour
 	/// <summary>
 	/// Fits 960x640 into the landscape screen and grows the short axis. Example: 1280x720 screen,
 	/// ratio 1.78 &gt; 1.5, scale 720/640 = 1.125, fitted width 1080, delta 200, result 960 +
-	/// 200*1.125 = 1185 by 640.
+	/// 200/1.125 = 1137.8 by 640.
 	/// </summary>
 	Vector3 GetBestFitSizeWithDelta()
 	{
@@ -266,7 +266,7 @@ public class Camera2D : MonoBehaviour
 		}
 		
 		
-		return new Vector3(960+delta.x*scale, 640+delta.y*scale,Depth);
+		return new Vector3(960+delta.x/scale, 640+delta.y/scale,Depth);
 			
 	}
 
