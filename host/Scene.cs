@@ -136,8 +136,8 @@ public static class Scene
 		gm.FullVersionStoreID = "500000002";
 		gm.BundleVersion = "1.0";
 		gm.FacebookPage = "ExampleStudio.Game";
-		gm.AndroidLiteID = "com.example.airfox.lite";
-		gm.AndroidFullID = "com.example.airfox";
+		gm.AndroidLiteID = "com.example.rivershooter.lite";
+		gm.AndroidFullID = "com.example.rivershooter";
 
 		DeviceManager dm = core.GetComponent<DeviceManager>();
 		dm.Orientation = iPhoneOrientationGalvelio.Landscape;
@@ -160,7 +160,7 @@ public static class Scene
 		Make("Leaderboard Manager", null, 0, 0, 0).AddComponent<LeaderboardManager>();
 
 		Acheivements ach = Make("Achievements", null, 0, 0, 0).AddComponent<Acheivements>();
-		ach.AchievementsGeneralString = "com.example.airfox.achievement.";
+		ach.AchievementsGeneralString = "com.example.rivershooter.achievement.";
 		ach.Titles = new string[Achievements.GetLength(0)];
 		ach.Messages = new string[Achievements.GetLength(0)];
 		for (int i = 0; i < ach.Titles.Length; i++)
@@ -791,8 +791,6 @@ public static class Scene
 		go.AddComponent<MeshRenderer>();
 		TextMesh t = go.AddComponent<TextMesh>();
 		t.text = text;
-		t.anchor = TextAnchor.MiddleCenter;
-		t.alignment = TextAlignment.Center;
 		return t;
 	}
 

@@ -32,15 +32,4 @@ public class BootTests
 				s => ((AudioSource)s).isPlaying && ((AudioSource)s).clip == SoundManager.main.MusicSounds[0]);
 		}
 	}
-
-	[Fact]
-	public void TapOnAButtonThatIsNotShownSaysSoAndChangesNothing()
-	{
-		Play.Start();
-		var printed = Play.Do("tap 145\nlook");
-		Assert.Equal("Button 145 is not shown.", printed[0]);
-		Assert.Equal("Page: Main Menu", printed[1]);
-		Assert.Equal("Page: Statistics", Play.Do("tap 100\nlook")[0]);
-		Assert.Equal("Page: Main Menu", Play.Do("tap 183\nlook")[0]);
-	}
 }

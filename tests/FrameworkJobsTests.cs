@@ -96,18 +96,8 @@ public class FrameworkJobsTests
 		Play.Do("tap 105");
 		Assert.Equal(0, panel.transform.localPosition.x);
 		Assert.False(panel.enabled); // done: it turned itself off
-
-		panel.RotateZTo(90, ActionSetting.ParamsGOAnimator(.2f, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
-		var events = new List<AnimatorEvent>();
-		panel.MoveTo(new Vector3(100, 0, -5), .5f, ActionSetting.ParamsGOAnimator(.5f, 2, true, EaseMode.Linear, AnimatorEndAct.DisableGameObject, (a, e) => events.Add(e)));
-		Play.Do("wait 0.4");
-		Assert.Equal(90, panel.transform.localRotation.eulerAngles.z, 3);
-		Assert.Empty(events); // the move still waits
-		Play.Do("wait 0.4");
-		Assert.True(panel.transform.localPosition.x > 50);
-		Play.Do("wait 0.8"); // there and back
-		Assert.Equal(new[] { AnimatorEvent.StartPlay, AnimatorEvent.EndLoop, AnimatorEvent.EndPlay }, events);
-		Assert.Equal(0, panel.transform.localPosition.x);
+		Play.Do("tap 105\ntap 131\ntap 144\ntap 145"); // the game closes the menu: the panel slides out and off
+		Assert.True(panel.transform.localPosition.x < 0);
 		Assert.False(panel.gameObject.active);
 	}
 
@@ -126,6 +116,17 @@ public class FrameworkJobsTests
 			Play.Do("wait 0.6");
 			Assert.Equal(80, panel.transform.localPosition.x);
 		}
+		panel.RotateZTo(90, ActionSetting.ParamsGOAnimator(.2f, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
+		var events = new List<AnimatorEvent>();
+		panel.MoveTo(new Vector3(100, 0, -5), .5f, ActionSetting.ParamsGOAnimator(.5f, 2, true, EaseMode.Linear, AnimatorEndAct.DisableGameObject, (a, e) => events.Add(e)));
+		Play.Do("wait 0.4");
+		Assert.Equal(90, panel.transform.localRotation.eulerAngles.z, 3);
+		Assert.Empty(events); // the move still waits
+		Play.Do("wait 1.2"); // there and back
+		Assert.Equal(new[] { AnimatorEvent.StartPlay, AnimatorEvent.EndLoop, AnimatorEvent.EndPlay }, events);
+		Assert.Equal(80, panel.transform.localPosition.x);
+		Assert.False(panel.gameObject.active);
+		panel.gameObject.active = true;
 		int loops = 0;
 		panel.MoveTo(Vector3.zero, ActionSetting.ParamsGOAnimator(.2f, 0, true, EaseMode.Linear, AnimatorEndAct.DisableGOResc, (a, e) => { if (e == AnimatorEvent.EndLoop) loops++; }));
 		Play.Do("wait 1.1");

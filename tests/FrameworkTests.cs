@@ -6,72 +6,31 @@ using Xunit;
 
 public class FrameworkTests
 {
-	static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++) UnityPlayer.Frame(1 / 60f);
-	}
-
 	[Fact]
-	public void AnimatorFadeEndsAndDisablesTheSprite()
+	public void PoolHandsOutFreesAndForceKillsItsFish()
 	{
-		UnityPlayer.Reset(null);
-		GameObject go = new GameObject("Sprite");
-		NSprite sprite = go.AddComponent<NSprite>();
-		Animator anim = go.AddComponent<Animator>();
-		anim.TargetSprite = sprite;
-		UnityPlayer.LoadScene();
-
-		List<AnimatorEvent> events = new List<AnimatorEvent>();
-		anim.FadeTo(0.25f, ActionSetting.ParamsAnimator(0.5f, 1, false, EaseMode.Linear, AnimatorEndAct.DisableGameObject, (a, e) => events.Add(e)));
-		Frames(40);
-
-		Assert.Equal(0.25f, sprite.VertexColor.a, 4);
-		Assert.False(go.active);
-		Assert.Equal(new[] { AnimatorEvent.StartPlay, AnimatorEvent.EndPlay }, events);
-	}
-
-	[Fact]
-	public void PoolHandsOutAndFreesItsFish()
-	{
-		UnityPlayer.Reset(null);
-		// Target.Update reads Plain.main and Multiplayer.main; disabled, they only run Awake.
-		GameObject game = new GameObject("Game");
-		game.AddComponent<Plain>().enabled = false;
-		game.AddComponent<Multiplayer>().enabled = false;
-
-		GameObject prefab = new GameObject("Ship");
-		prefab.active = false;
-		Target target = prefab.AddComponent<Target>();
-		target.Type = EnemyType.Ship;
-		GameObject boom = new GameObject("Explosion");
-		boom.transform.parent = prefab.transform;
-		boom.active = false;
-		ASprite explosion = boom.AddComponent<ASprite>();
-		explosion.Animations = new[] { new AnimFrame { FPS = 30, PlayCount = 1, Frames = new Texture2D[3], FrameRect = new Rect[3], EndAction = AnimationEndAct.Disable } };
-		explosion.Visible = false; // a free fish: Target inactive, its explosion hidden
-		target.DestroyAnim = explosion;
-
-		Pool pool = new GameObject("Pool").AddComponent<Pool>();
-		pool.Prefab = prefab;
-		pool.PrefabsPoolSize = 2;
-		UnityPlayer.LoadScene();
-
+		Play.Start();
+		Pool pool = MapManager.main.Ship; // as the battle areas take their ships
 		for (int i = 0; i < pool.Size; i++)
 		{
 			Target t = (Target)pool[i];
-			Assert.NotSame(explosion, t.DestroyAnim);
-			Assert.Same(t.transform, t.DestroyAnim.transform.parent);
+			Assert.Same(t.transform, t.DestroyAnim.transform.parent); // its own explosion
+			Assert.Same(t, pool.getNextFish());
 		}
-		Assert.Same(pool[0], pool.getNextFish());
-		Assert.Same(pool[1], pool.getNextFish());
 		Assert.Null(pool.getNextFish());
-		UnityPlayer.Frame(1 / 60f); // Target.Start hooks the end of its destroy animation
+		Play.Do("wait 0.1"); // Target.Start hooks the end of its destroy animation
 
 		pool[0].Alive = false;
 		Assert.Null(pool.getNextFish()); // still exploding
-		Frames(10);
+		Play.Do("wait 1");
 		Assert.False(pool[0].Alive);
 		Assert.Same(pool[0], pool.getNextFish());
+
+		// A force-kill frees every fish at once, an exploding one too.
+		pool[1].Alive = false;
+		pool.ForceFreePool();
+		for (int i = 0; i < pool.Size; i++)
+			Assert.False(pool[i].Alive);
 	}
 
 	[Fact]

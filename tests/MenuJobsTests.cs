@@ -44,6 +44,7 @@ public class MenuJobsTests
 			Assert.NotNull(Play.Line(screen, "Text Stat " + t));
 		Assert.Equal("Button 182 is not shown.", screen[screen.Count - 1]); // no achievements button on Android
 		Assert.Equal("Page: Main Menu", Play.Do("tap 100\nlook")[0]);
+		Assert.Equal("Page: Main Menu", Play.Do("tap 100\ntap 183\nlook")[0]); // back to the last page
 	}
 
 	[Fact]

@@ -5,8 +5,8 @@ using Xunit;
 /// <summary>Jobs 15-19 through the start (achievements, leaderboards, trial limit, ads, news), then the rules they rest on.</summary>
 public class ProgressTests
 {
-	const string Ach = "reportAchievement(com.example.airfox.achievement.";
-	const string FullPage = "OpenURL: https://play.google.com/store/apps/details?id=com.example.airfox";
+	const string Ach = "reportAchievement(com.example.rivershooter.achievement.";
+	const string FullPage = "OpenURL: https://play.google.com/store/apps/details?id=com.example.rivershooter";
 
 	/// <summary>Loads the saved game at this area (7: the trial's last bridge is its own) and flies through whatever is in the way to its bridge.</summary>
 	static void FlyToTheTrialLimit(int area = 7)

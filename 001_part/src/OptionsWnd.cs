@@ -95,7 +95,7 @@ public class OptionsWnd : MonoBehaviour {
 	{
 		_isOpened = false;
 		_isOut = true;
-		// Dismiss at the end of the move hides the panel once it is out of view. ViewClosed
+		// DisableGameObject at the end of the move hides the panel once it is out of view. ViewClosed
 		// reactivates it.
 		this.RootAnimator.MoveTo(new Vector3(OutViewX , 0 , RootZ) , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicInOut,AnimatorEndAct.DisableGameObject));
 		this.ArrowObj.animator.RotateZTo(0 , ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime , 1 , false , EaseMode.CubicOut));

@@ -69,7 +69,7 @@ public class Scroller : MonoBehaviour {
 				delegate(GOAnimator a, AnimatorEvent e) {
 					if(e == AnimatorEvent.EndPlay)
 					{
-						// Dragging is blocked until the return animation reports End.
+						// Dragging is blocked until the return animation reports EndPlay.
 						reseting = false;
 					}
 				})

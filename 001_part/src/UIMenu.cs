@@ -233,7 +233,7 @@ public class UIMenu : MonoBehaviour {
 
     public void HideTitle() {
         title_visible = false;
-        // DISABLE switches the title off once the fade to 0 and the move to y 500 have both ended.
+        // DisableGameObject switches the title off once the fade to 0 and the move to y 500 have both ended.
         GameTitle.animator.FadeTo(0f,ActionSetting.ParamsAnimator(PageChangeTime,1,false,EaseMode.CubicOut,AnimatorEndAct.DisableGameObject,null));
         GameTitle.animator.MoveTo(new Vector3(35f, 500f, 0f), ActionSetting.ParamsAnimator(PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.DisableGameObject, null));
     }
@@ -327,7 +327,7 @@ public class MenuAnimatorFade : MenuPageAnimator {
         for (int i = 0; i < page.Elements.Length; i++) {
             if (page.Elements[i].collider != null)
                 page.Elements[i].collider.isTrigger = false;
-            // Elements keep their layer until the fade ends; DISABLE then switches them off.
+            // Elements keep their layer until the fade ends; DisableGameObject then switches them off.
             page.Elements[i].animator.FadeTo(0f, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicInOut, AnimatorEndAct.DisableGameObject, null));
         }
     }
@@ -471,7 +471,7 @@ public class MenuAnimatorScaleFade : MenuPageAnimator {
         for (int i = 0; i < page.Elements.Length; i++) {
             page.Elements[i].gameObject.layer = 0;
             page.Elements[i].animator.FadeTo(0f, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime, 1, false, EaseMode.CubicOut, AnimatorEndAct.Nothing, null));
-            // The scale runs 0.1 s longer than the fade. Its DISABLE therefore fires only after
+            // The scale runs 0.1 s longer than the fade. Its DisableGameObject therefore fires only after
             // the fade has finished.
             page.Elements[i].animator.ScaleTo(Vector2.zero, ActionSetting.ParamsAnimator(UIMenu.main.PageChangeTime + 0.1f, 1, false, EaseMode.CubicInOut, AnimatorEndAct.DisableGameObject, null));
         }

@@ -1,12 +1,11 @@
-// Stands in for the studio's news server (online_data/news.php) that AirFoxUIMenu.CheckForNews asks
-// and whose news page (job=open) the Android side opens. Its host name can't be reached here, so
-// the game reaches this server through the standard http_proxy setting: it listens on 127.0.0.1 and
-// answers any GET, plain or proxy-style (absolute URL in the request line), whose path ends in
-// news.php. (HttpListener is not used: it refuses a request whose URL names a host other than its
-// prefix's, which is what every proxy-style request does.)
+// Stands in for the studio's news server (online_data/news.php) that AirFoxUIMenu.CheckForNews asks.
+// Its host name can't be reached here, so the game reaches this server through the standard
+// http_proxy setting: it listens on 127.0.0.1 and answers any GET, plain or proxy-style (absolute
+// URL in the request line), whose path ends in news.php. (HttpListener is not used: it refuses a
+// request whose URL names a host other than its prefix's, which is what every proxy-style request
+// does.)
 //   news.php?job=any&news=STAMP  ->  "yes<latest>LATEST</latest>" when the server holds news newer
 //                                    than STAMP, else "no"
-//   news.php?job=open            ->  a plain page with the news
 //   any .png                     ->  a blank 1x1 image (the studio's game banners; their art is not here)
 // LATEST is the stamp of the newest news it holds (a setting; empty means no news). Stamps are
 // compared as text, which orders the game's "yyyy-MM-dd HH:mm:ss" stamps by time.
@@ -101,11 +100,6 @@ public class NewsServer : IDisposable
 			return "no";
 		}
 		
-		if(job == "open") {
-			return "<html><head><title>News &amp; Events</title></head><body><h1>News &amp; Events</h1><p>"
-				+ (string.IsNullOrEmpty(latest) ? "No news." : "Latest news: " + WebUtility.HtmlEncode(latest)) + "</p></body></html>";
-		}
-		
 		status = 400;
 		return "unknown job";
 	}
@@ -162,7 +156,7 @@ public class NewsServer : IDisposable
 				
 				byte[] bytes = image ? BlankPng : Encoding.UTF8.GetBytes(body);
 				string head = "HTTP/1.1 " + status + " " + reason(status) + "\r\n"
-					+ "Content-Type: " + (image ? "image/png" : (body.StartsWith("<html>") ? "text/html" : "text/plain") + "; charset=utf-8") + "\r\n"
+					+ "Content-Type: " + (image ? "image/png" : "text/plain; charset=utf-8") + "\r\n"
 					+ "Content-Length: " + bytes.Length + "\r\n"
 					+ "Connection: close\r\n\r\n";
 				byte[] headBytes = Encoding.ASCII.GetBytes(head);

@@ -1,19 +1,13 @@
 // Stands in for the outside in-app billing plug-in behind InAppStore (its __request_product,
 // __add_product_identifier and __buy_product_by_index hooks) and StoreKitAgent.BuyProduct. No store
 // can take money here: a purchase is printed and answered as not paid, through the caller's event
-// (InAppStore.OnPaymentFailed, StoreKitAgent's StoreKitPurchaseFailed). Only a test that sets
-// AnswerPaid gets the purchase answered as paid.
+// (InAppStore.OnPaymentFailed, StoreKitAgent's StoreKitPurchaseFailed), always.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
 public class Billing
 {
-	/// <summary>
-	/// Set by a test to have purchases answered as paid. The start never sets it.
-	/// </summary>
-	public static bool AnswerPaid = false;
-	
 	/// <summary>
 	/// The product identifiers InAppStore registered, in its order; an index buys one of them.
 	/// </summary>
@@ -43,13 +37,8 @@ public class Billing
 	{
 		string product = (index >= 0 && index < Products.Count) ? Products[index] : ("#" + index);
 		
-		if(AnswerPaid) {
-			UnityPlayer.Print("Purchase of " + product + ": paid");
-			InAppStore.OnPaymentPurchased(index);
-		} else {
-			UnityPlayer.Print("Purchase of " + product + ": not paid");
-			InAppStore.OnPaymentFailed(index);
-		}
+		UnityPlayer.Print("Purchase of " + product + ": not paid");
+		InAppStore.OnPaymentFailed(index);
 	}
 	
 	// For StoreKitAgent.BuyProduct(title, index): the product is StoreKitAgent.main.ProductIDs[index].
@@ -57,13 +46,12 @@ public class Billing
 	{
 		string[] ids = StoreKitAgent.main.ProductIDs;
 		string product = (ids != null && index >= 0 && index < ids.Length) ? ids[index] : ("#" + index);
-		StoreKitEvent ev = AnswerPaid ? StoreKitEvent.StoreKitProductPurchased : StoreKitEvent.StoreKitPurchaseFailed;
 		
-		UnityPlayer.Print("Purchase of " + title + " (" + product + "): " + (AnswerPaid ? "paid" : "not paid"));
+		UnityPlayer.Print("Purchase of " + title + " (" + product + "): not paid");
 		
 		// The native plug-in answers through StoreKitAgent's private static Event_General(int, string),
 		// reaching it as the runtime does, by name.
 		MethodInfo answer = typeof(StoreKitAgent).GetMethod("Event_General", BindingFlags.NonPublic | BindingFlags.Static);
-		answer.Invoke(null, new object[] { (int)ev, product });
+		answer.Invoke(null, new object[] { (int)StoreKitEvent.StoreKitPurchaseFailed, product });
 	}
 }

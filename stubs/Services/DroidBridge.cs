@@ -18,7 +18,6 @@ namespace galvelio
 		public class MessageBox
 		{
 			public int ID;
-			public XcodeMessageType Type;
 			public string Title;
 			public string Message;
 			public bool WithText;
@@ -72,7 +71,7 @@ namespace galvelio
 		
 		public void ShowMessageBox(int id, int type, string msg, string title)
 		{
-			MessageBox box = newBox(id, (XcodeMessageType)type, title, msg);
+			MessageBox box = newBox(id, title, msg);
 			
 			switch((XcodeMessageType)type)
 			{
@@ -113,7 +112,7 @@ namespace galvelio
 		public void ShowCustomMessageBox(int id, string msg, string title, string btn1, string btn2, string cancel)
 		{
 			// XcodeBridge sends "none" for a button that is not wanted.
-			MessageBox box = newBox(id, XcodeMessageType.Custom, title, msg);
+			MessageBox box = newBox(id, title, msg);
 			if(btn1 != "none")
 				box.AddButton(XcodeMessageResult.CustomButton1, btn1);
 			if(btn2 != "none")
@@ -125,7 +124,7 @@ namespace galvelio
 		
 		public void ShowMessageBoxWithTextInput(int id, string text, string msg, string title, string cancel, string btn1, string btn2)
 		{
-			MessageBox box = newBox(id, XcodeMessageType.CustomWithInput, title, msg);
+			MessageBox box = newBox(id, title, msg);
 			box.WithText = true;
 			box.Text = text != null ? text : string.Empty;
 			if(btn1 != "none")
@@ -234,11 +233,10 @@ namespace galvelio
 		}
 		#endregion
 		
-		MessageBox newBox(int id, XcodeMessageType type, string title, string msg)
+		MessageBox newBox(int id, string title, string msg)
 		{
 			MessageBox box = new MessageBox();
 			box.ID = id;
-			box.Type = type;
 			box.Title = title;
 			box.Message = msg;
 			return box;

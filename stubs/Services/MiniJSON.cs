@@ -1,7 +1,8 @@
 // Stands in for MiniJSON, the small outside JSON reader the scripts decode native answers with
 // (XcodeBridge.Droid_XcodeBridge_MessageResult). It hands the parsing on to System.Text.Json and
-// gives back what the classic MiniJSON did: a Hashtable for an object, an ArrayList for an array,
-// double for every number, string, bool, or null; null as well when the text is not JSON.
+// gives back what the classic MiniJSON did for the answers read (no array is in them): a Hashtable
+// for an object, double for every number, string, bool, or null; null as well when the text is not
+// JSON.
 using System.Collections;
 using System.Text.Json;
 
@@ -31,11 +32,6 @@ public class MiniJSON
 				foreach(JsonProperty p in e.EnumerateObject())
 					h[p.Name] = toValue(p.Value);
 				return h;
-			case JsonValueKind.Array:
-				ArrayList a = new ArrayList();
-				foreach(JsonElement item in e.EnumerateArray())
-					a.Add(toValue(item));
-				return a;
 			case JsonValueKind.Number:
 				return e.GetDouble();
 			case JsonValueKind.String:

@@ -1,6 +1,6 @@
 // Stands in for MobclixAgent and MobclixBanner, the outside plug-in of the Mobclix ad network.
 // Nothing in the scene makes the agent: main is made the first time it is asked for. Banners are
-// kept by slot id; a resumed banner is shown (printed, and BannerShown says so) and answers its
+// kept by slot id; a resumed banner is shown (printed, and ShownBanner says so) and answers its
 // handler with MobclixEventAdLoaded, or MobclixEventAdLoadFailed while the device is offline.
 using System.Collections.Generic;
 using UnityEngine;
@@ -76,13 +76,6 @@ public class MobclixAgent : MonoBehaviour
 			banner.Shown = false;
 			UnityPlayer.Print("Ad banner removed: " + banner.Place);
 		}
-	}
-	
-	/// <summary>
-	/// True while any banner is on the screen.
-	/// </summary>
-	public bool BannerShown {
-		get { return ShownBanner != null; }
 	}
 	
 	/// <summary>

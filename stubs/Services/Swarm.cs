@@ -1,8 +1,9 @@
 // Stands in for Swarm, the outside Android plug-in of the Swarm game service (dashboard,
 // leaderboards, sign-in). Nothing in the scene makes it: main is made, on an object of its own,
-// the first time it is asked for. It prints what it is asked to show and answers through OnSwarmEvent. initSwarm turns Swarm on
-// and signs the device's player in as a guest (LoggedIn); a score sent then is taken (SubmitSuccess),
-// and one sent before is not (SubmitFailed). Nothing leaves this machine.
+// the first time it is asked for. It prints what it is asked to show and answers through
+// OnSwarmEvent. initSwarm turns Swarm on and signs the device's player in as a guest (LoggedIn); a
+// score sent then (LeaderboardManager asks isLoggedIn first) is taken (SubmitSuccess). Nothing
+// leaves this machine.
 using UnityEngine;
 
 public class Swarm : MonoBehaviour
@@ -55,13 +56,13 @@ public class Swarm : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Sends a score to the Swarm leaderboard with this id: OnSwarmEvent gets SubmitSuccess, or
-	/// SubmitFailed with no one logged in, with "leaderboard:score" as data.
+	/// Sends a score to the Swarm leaderboard with this id: OnSwarmEvent gets SubmitSuccess, with
+	/// "leaderboard:score" as data.
 	/// </summary>
 	public void SubmitScore(int leaderboardId, long value)
 	{
-		UnityPlayer.Print("Swarm: score " + value + " for leaderboard " + leaderboardId + (loggedIn ? " sent" : " not sent (not logged in)"));
+		UnityPlayer.Print("Swarm: score " + value + " for leaderboard " + leaderboardId + " sent");
 		if(OnSwarmEvent != null)
-			OnSwarmEvent(loggedIn ? SwarmEvent.SubmitSuccess : SwarmEvent.SubmitFailed, leaderboardId + ":" + value);
+			OnSwarmEvent(SwarmEvent.SubmitSuccess, leaderboardId + ":" + value);
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool playOnAwake = true;
-		public bool mute;
 
 		bool m_playing;
 		float m_started;
@@ -62,7 +61,7 @@ namespace UnityEngine
 			base.CopySettings(original, remap);
 			AudioSource o = (AudioSource)original;
 			clip = (AudioClip)remap(o.clip); loop = o.loop; volume = o.volume; pitch = o.pitch;
-			playOnAwake = o.playOnAwake; mute = o.mute;
+			playOnAwake = o.playOnAwake;
 		}
 	}
 }

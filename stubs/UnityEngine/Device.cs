@@ -122,7 +122,6 @@ namespace UnityEngine
 	{
 		static Touch[] s_touches = new Touch[0];
 		static readonly bool[] s_buttonSet = new bool[3], s_buttonNow = new bool[3], s_buttonDown = new bool[3], s_buttonUp = new bool[3];
-		static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		static Input() { Reset(); }
 
 		/// <summary>The accelerometer reading (the start sets it; (0, 0, -1) lies flat).</summary>
@@ -139,9 +138,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return s_buttonDown[button]; }
 		public static bool GetMouseButtonUp(int button) { return s_buttonUp[button]; }
 
-		/// <summary>Driver API: the value GetAxis(name) answers (0 until set).</summary>
-		public static void SetAxis(string axisName, float value) { s_axes[axisName] = value; }
-		public static float GetAxis(string axisName) { float v; return s_axes.TryGetValue(axisName, out v) ? v : 0f; }
+		/// <summary>No keyboard or joystick axis moves here: 0.</summary>
+		public static float GetAxis(string axisName) { return 0f; }
 
 		internal static void BeginFrame()
 		{
@@ -157,7 +155,6 @@ namespace UnityEngine
 		{
 			s_touches = new Touch[0];
 			for (int i = 0; i < 3; i++) s_buttonSet[i] = s_buttonNow[i] = s_buttonDown[i] = s_buttonUp[i] = false;
-			s_axes.Clear();
 			acceleration = new Vector3(0, 0, -1);
 			deviceOrientation = DeviceOrientation.LandscapeLeft;
 			mousePosition = Vector3.zero;
@@ -182,7 +179,6 @@ namespace UnityEngine
 		public string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
 		public bool active { get; set; }
 		public bool done { get { return m_done; } set { m_done = value; if (value) active = false; } }
-		public TouchScreenKeyboardType type { get; private set; }
 
 		TouchScreenKeyboard() { }
 
@@ -190,7 +186,6 @@ namespace UnityEngine
 		{
 			TouchScreenKeyboard k = new TouchScreenKeyboard();
 			k.text = text;
-			k.type = keyboardType;
 			k.active = true;
 			current = k;
 			return k;

@@ -76,12 +76,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		internal static MethodInfo FindMethod(Type type, string name)
-		{
-			MethodInfo[] ms = FindMethods(type, name);
-			return ms.Length > 0 ? ms[0] : null;
-		}
-
 		static MethodInfo Pick(MethodInfo[] ms, bool hasArg)
 		{
 			MethodInfo zero = null, one = null;
@@ -279,10 +273,7 @@ namespace UnityEngine
 			else if (type == typeof(Renderer)) type = typeof(MeshRenderer);
 			if (type.IsAbstract) { Debug.LogError("Cannot add component of abstract type " + type.Name); return null; }
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && go.GetComponent(req) == null) AddComponent(go, req);
-			}
+				if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = go;
 			go.m_components.Add(c);
@@ -510,7 +501,6 @@ namespace UnityEngine
 				bool ready;
 				if (w is WaitForFixedUpdate) continue;
 				else if (w is WaitForSeconds) ready = FrameCount > co.yieldFrame && Time.time >= co.resumeTime;
-				else if (w is WWW) ready = FrameCount > co.yieldFrame && ((WWW)w).isDone;
 				else if (w is Coroutine) ready = ((Coroutine)w).done;
 				else ready = FrameCount > co.yieldFrame;
 				if (ready) Step(co);
@@ -589,8 +579,6 @@ namespace UnityEngine
 
 	public class UnityException : Exception
 	{
-		public UnityException() : base() { }
 		public UnityException(string message) : base(message) { }
-		public UnityException(string message, Exception inner) : base(message, inner) { }
 	}
 }

@@ -229,18 +229,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		internal static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-		{
-			float f = 1f / (float)Math.Tan(fov * Mathf.Deg2Rad / 2f);
-			Matrix4x4 m = new Matrix4x4();
-			m.m00 = f / aspect;
-			m.m11 = f;
-			m.m22 = (zFar + zNear) / (zNear - zFar);
-			m.m23 = 2f * zFar * zNear / (zNear - zFar);
-			m.m32 = -1;
-			return m;
-		}
-
 		internal Vector3 MultiplyPoint(Vector3 v)
 		{
 			float w = m30 * v.x + m31 * v.y + m32 * v.z + m33;

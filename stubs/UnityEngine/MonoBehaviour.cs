@@ -1,12 +1,11 @@
 // Stand-in for the Unity engine (not the engine itself): MonoBehaviour and coroutines. Messages
 // (Awake, Start, Update, ...) are found by name at any access level; a coroutine runs to its first
 // yield at once and is resumed by the frame loop (null: next frame; WaitForSeconds: scaled time;
-// WaitForFixedUpdate: after the next FixedUpdate; WWW: when done; a Coroutine or IEnumerator: when
-// that one has finished).
+// WaitForFixedUpdate: after the next FixedUpdate; WWW: next frame, its download is done when made;
+// a Coroutine or IEnumerator: when that one has finished).
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -18,20 +17,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
-		/// <summary>Starts the method by name; only such coroutines can be stopped by StopCoroutine(name).</summary>
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName);
-			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			IEnumerator e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[m.GetParameters().Length]);
-			return Engine.StartCoroutine(this, e, methodName);
-		}
-
-		/// <summary>Stops only the coroutines started on this behaviour by that method name.</summary>
+		/// <summary>Stops only the coroutines started on this behaviour by that method name (as in Unity, none started from an IEnumerator).</summary>
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 	}

@@ -52,7 +52,7 @@ namespace UnityEngine
 			args = args ?? new object[0];
 			bool local = mode == RPCMode.All || mode == RPCMode.AllBuffered || (mode == RPCMode.Server && Network.isServer);
 			bool remote = !(mode == RPCMode.Server && Network.isServer);
-			if (remote) NetworkPeer.SentRPCs.Add(new NetworkPeer.SentRPC(name, mode, null, (object[])args.Clone(), gameObject.name));
+			if (remote) NetworkPeer.SentRPCs.Add(new NetworkPeer.SentRPC(name, mode, null, (object[])args.Clone()));
 			if (local) Network.Invoke(this, name, args);
 		}
 
@@ -62,7 +62,7 @@ namespace UnityEngine
 			if (!Network.Connected) { Debug.LogError("Can't send RPC function since no connection was started."); return; }
 			args = args ?? new object[0];
 			if (target == Network.player) { Network.Invoke(this, name, args); return; }
-			NetworkPeer.SentRPCs.Add(new NetworkPeer.SentRPC(name, null, target, (object[])args.Clone(), gameObject.name));
+			NetworkPeer.SentRPCs.Add(new NetworkPeer.SentRPC(name, null, target, (object[])args.Clone()));
 		}
 
 	}
@@ -218,11 +218,10 @@ namespace UnityEngine
 			public readonly RPCMode? Mode;
 			public readonly NetworkPlayer? Target;
 			public readonly object[] Args;
-			public readonly string View;
 
-			internal SentRPC(string method, RPCMode? mode, NetworkPlayer? target, object[] args, string view)
+			internal SentRPC(string method, RPCMode? mode, NetworkPlayer? target, object[] args)
 			{
-				Method = method; Mode = mode; Target = target; Args = args; View = view;
+				Method = method; Mode = mode; Target = target; Args = args;
 			}
 
 			public override string ToString()

@@ -51,13 +51,9 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
-		internal Vector3 m_Point;
 		internal float m_Distance;
 
 		public Collider collider { get { return m_Collider; } }
-		public Transform transform { get { return m_Collider == null ? null : m_Collider.transform; } }
-		public Vector3 point { get { return m_Point; } }
-		public float distance { get { return m_Distance; } }
 	}
 
 	/// <summary>A layer bit mask; converts to and from int. Layer names are the project's, set by the start.</summary>
@@ -101,7 +97,6 @@ namespace UnityEngine
 	{
 		internal static readonly bool[,] ignored = new bool[32, 32];
 
-		public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
 		{
 			if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31) throw new ArgumentException("layer numbers must be between 0 and 31");
@@ -128,7 +123,6 @@ namespace UnityEngine
 					RaycastHit h = new RaycastHit();
 					h.m_Collider = c;
 					h.m_Distance = t;
-					h.m_Point = origin + dir * t;
 					hits.Add(h);
 				}
 			}

@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		public bool orthographic;
 		public float orthographicSize = 100f;
-		internal float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		Matrix4x4 m_projection;
@@ -36,14 +35,13 @@ namespace UnityEngine
 
 		internal float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
-		/// <summary>An explicit matrix (as Camera2D sets) wins over the one built from orthographicSize or fieldOfView.</summary>
+		/// <summary>An explicit matrix (as Camera2D sets) wins over the one built from orthographicSize.</summary>
 		public Matrix4x4 projectionMatrix
 		{
 			get
 			{
 				if (m_customProjection) return m_projection;
-				if (orthographic) return Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
-				return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
+				return Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
 			}
 			set { m_projection = value; m_customProjection = true; }
 		}
@@ -94,7 +92,7 @@ namespace UnityEngine
 		{
 			base.CopySettings(original, remap);
 			Camera o = (Camera)original;
-			orthographic = o.orthographic; orthographicSize = o.orthographicSize; fieldOfView = o.fieldOfView;
+			orthographic = o.orthographic; orthographicSize = o.orthographicSize;
 			nearClipPlane = o.nearClipPlane; farClipPlane = o.farClipPlane;
 			m_projection = o.m_projection; m_customProjection = o.m_customProjection;
 		}
@@ -294,21 +292,15 @@ namespace UnityEngine
 
 	public class Font : Object { }
 
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
-
 	/// <summary>3D text; its MeshRenderer (a component of its own) shows it.</summary>
 	public class TextMesh : Component
 	{
 		public string text = "Hello World";
-		public Font font;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
 
 		internal override void CopySettings(Component original, Func<object, object> remap)
 		{
 			TextMesh o = (TextMesh)original;
-			text = o.text; font = (Font)remap(o.font); anchor = o.anchor; alignment = o.alignment;
+			text = o.text;
 		}
 	}
 

@@ -47,8 +47,6 @@ namespace UnityEngine
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		internal Quaternion rotation { get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; } }
 
-		/// <summary>The product of the scales up the chain (used for collider and renderer sizes).</summary>
-
 		public int childCount { get { return m_children.Count; } }
 
 		/// <summary>A direct child by name; "a/b" walks down a path.</summary>

@@ -22,11 +22,8 @@ namespace UnityEngine
 			m_result = Fetch(url).GetAwaiter().GetResult();
 		}
 
-		public bool isDone { get { return true; } }
-
 		/// <summary>Null when the download succeeded; the failure otherwise (e.g. "404 Not Found").</summary>
 		public string error { get { return m_result.error; } }
-		public byte[] bytes { get { return m_result.bytes; } }
 		public string text { get { return Encoding.UTF8.GetString(m_result.bytes); } }
 
 		/// <summary>
