@@ -47,7 +47,7 @@ namespace UnityEngine
 				Objects.Remove(go);
 				foreach (Component c in go.m_components)
 				{
-					if (c is MonoBehaviour) { MonoBehaviour b = (MonoBehaviour)c; Behaviours.Remove(b); b.m_running = false; StopCoroutines(b, null); }
+					if (c is MonoBehaviour) { MonoBehaviour b = (MonoBehaviour)c; Behaviours.Remove(b); b.m_running = false; StopCoroutines(b); }
 					if (c is Renderer) Renderer.All.Remove((Renderer)c);
 				}
 			}
@@ -225,7 +225,7 @@ namespace UnityEngine
 			foreach (Component c in go.m_components.ToArray())
 			{
 				MonoBehaviour b = c as MonoBehaviour;
-				if (b != null && !go.m_active) StopCoroutines(b, null);
+				if (b != null && !go.m_active) StopCoroutines(b);
 			}
 		}
 
@@ -408,7 +408,7 @@ namespace UnityEngine
 		static void DisableForDestroy(MonoBehaviour b)
 		{
 			if (b.m_running) { b.m_running = false; CallMessage(b, "OnDisable"); }
-			StopCoroutines(b, null);
+			StopCoroutines(b);
 		}
 
 		static void Collect(GameObject go, List<GameObject> all)
@@ -426,7 +426,7 @@ namespace UnityEngine
 				if (!b.m_running || b.m_started) continue;
 				b.m_started = true;
 				IEnumerator e = CallMessage(b, "Start") as IEnumerator;
-				if (e != null && b.m_running) StartCoroutine(b, e, null);
+				if (e != null && b.m_running) StartCoroutine(b, e);
 			}
 		}
 
@@ -438,7 +438,7 @@ namespace UnityEngine
 		#endregion
 
 		#region Coroutines
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (owner.m_destroyed || owner.m_gameObject == null || !owner.m_gameObject.m_active || owner.m_gameObject.m_isPrefab)
@@ -448,17 +448,16 @@ namespace UnityEngine
 			}
 			Coroutine co = new Coroutine();
 			co.owner = owner;
-			co.methodName = methodName;
 			co.stack.Push(routine);
 			Coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in Coroutines.ToArray())
-				if (ReferenceEquals(co.owner, owner) && (methodName == null || co.methodName == methodName)) Finish(co);
+				if (ReferenceEquals(co.owner, owner)) Finish(co);
 		}
 
 		static void Finish(Coroutine co)

@@ -15,11 +15,11 @@ namespace UnityEngine
 		/// <summary>OnEnable has been sent and OnDisable not yet.</summary>
 		internal bool m_running;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		/// <summary>Stops only the coroutines started on this behaviour by that method name (as in Unity, none started from an IEnumerator).</summary>
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
+		/// <summary>As in Unity, stops only coroutines started by method name; none is started so here, so it stops nothing.</summary>
+		public void StopCoroutine(string methodName) { }
+		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 
 	public class YieldInstruction { }
@@ -36,7 +36,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal int yieldFrame;
