@@ -208,8 +208,7 @@ public static class Scene
 	/// The plane (150 below the view's centre) with its sprite (frames: level, right, left, crash),
 	/// trigger, bullet and the fantasy mode's two side bullets; the game's screen: score and lives,
 	/// fuel gauge, pause (501), the arrow pad (601 left, 602 right, 603 up, 604 down) and the retro
-	/// stick (605: the stick's centre, ControlRetroRoot, is 60 below the button's place; a touch right
-	/// on the centre would divide by zero in Plain.CRetroTouch).
+	/// stick (605: the stick's centre, ControlRetroRoot, is 60 below the button's place).
 	/// </summary>
 	static GameUI BuildPlain(Transform move)
 	{

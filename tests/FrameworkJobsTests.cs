@@ -127,6 +127,22 @@ public class FrameworkJobsTests
 		Assert.Equal(80, panel.transform.localPosition.x);
 		Assert.False(panel.gameObject.active);
 		panel.gameObject.active = true;
+		// Stopped while they wait, delayed starts never start.
+		Animator arrow = OptionsWnd.main.ArrowObj.animator;
+		ActionSetting quick = ActionSetting.ParamsGOAnimator(.1f, 1, false, EaseMode.Linear, AnimatorEndAct.Nothing, null);
+		panel.MoveTo(Vector3.zero, .2f, quick);
+		panel.RotateZTo(0, .2f, quick);
+		arrow.RotateZTo(45, .2f, quick);
+		arrow.FadeTo(0, .2f, quick);
+		panel.StopMove();
+		panel.StopRotate();
+		arrow.StopRotate();
+		arrow.StopFade();
+		Play.Do("wait 0.4");
+		Assert.Equal(80, panel.transform.localPosition.x);
+		Assert.Equal(90, panel.transform.localRotation.eulerAngles.z, 3);
+		Assert.Equal(0, arrow.transform.localRotation.eulerAngles.z, 3);
+		Assert.Equal(1, arrow.TargetSprite.VertexColor.a);
 		int loops = 0;
 		panel.MoveTo(Vector3.zero, ActionSetting.ParamsGOAnimator(.2f, 0, true, EaseMode.Linear, AnimatorEndAct.DisableGOResc, (a, e) => { if (e == AnimatorEvent.EndLoop) loops++; }));
 		Play.Do("wait 1.1");
@@ -284,6 +300,8 @@ public class FrameworkJobsTests
 		Assert.True(gm.isGamePaused() && Time.timeScale == 0);
 		Play.Do("resume");
 		Assert.Equal(1, Time.timeScale);
+		Play.Do("pause\npause\nresume"); // focus lost twice
+		Assert.Equal(1, Time.timeScale);
 		Play.Start(true);
 		Assert.Equal(1, GameManager.main.getAppRunCount());
 		GameManager.main.MarkGameFullVersion();
@@ -371,8 +389,14 @@ public class FrameworkJobsTests
 		OnlineGamePrefab other = (OnlineGamePrefab)Object.Instantiate(game);
 		other.LoadGameImage();
 		Play.Do("wait 0.1");
-		Environment.SetEnvironmentVariable("http_proxy", null);
 		Assert.Same(game.LoadingImageAtlas, other.GameImage.renderer.material.mainTexture);
+		using var again = new NewsServer(0, ""); // a later call tries again
+		again.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + again.Port);
+		other.LoadGameImage();
+		Play.Do("wait 0.1");
+		Environment.SetEnvironmentVariable("http_proxy", null);
+		Assert.Single(again.Requests, r => r.EndsWith("banner.png"));
 
 		Play.Do("tap 100\nwait 3\ntouch 480 300\ndrag 480 305\nwait 0.1"); // within the dead zone of 10
 		Assert.Null(Play.Line(Play.Do("look"), "Scrolled"));
@@ -406,5 +430,8 @@ public class FrameworkJobsTests
 		Assert.Equal(5 + (1 << 30), f.ToInt());
 		f[0] = false;
 		Assert.Equal(new[] { false, false, true }, BitwiseFlag.FromInt(f.ToInt()).ToBooleanArray()[0..3]);
+		bool[] some = new bool[40];
+		BitwiseFlag.FromInt(int.MaxValue).ToBooleanArray(some, 2, 5); // slots 2 to 4
+		Assert.Equal(new[] { false, false, true, true, true, false }, some[0..6]);
 	}
 }

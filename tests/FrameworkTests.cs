@@ -26,7 +26,11 @@ public class FrameworkTests
 		Assert.False(pool[0].Alive);
 		Assert.Same(pool[0], pool.getNextFish());
 
-		// A force-kill frees every fish at once, an exploding one too.
+		// One slot freed, or force-killed, by its index alone; a force-kill of all frees every fish, an exploding one too.
+		pool.FreePool(2); // it explodes
+		pool.ForceFreePool(3);
+		Assert.False(((Target)pool[2]).gameObject.active || pool[3].Alive);
+		Assert.True(pool[0].Alive && ((Target)pool[4]).gameObject.active);
 		pool[1].Alive = false;
 		pool.ForceFreePool();
 		for (int i = 0; i < pool.Size; i++)

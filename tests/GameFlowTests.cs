@@ -215,6 +215,15 @@ public class GameFlowTests
 		Assert.Contains("2 PingPongMove", kinds);
 		// A jet comes in from beyond one side of the view and crosses to the other.
 		Assert.Contains(jets.Values, xs => xs[0] > 480 && xs.Exists(x => x < -300) || xs[0] < -480 && xs.Exists(x => x > 300));
+
+		// An area of fuel and helicopters alone has fuel too; with no jet left in the pool, its jet is left out.
+		BattleArea area = MapManager.main.NextMap.Areas[0];
+		area.Ship = false;
+		area.Jet = true;
+		area.EnemyCount = 8;
+		while (MapManager.main.Jet.getNextFish() != null) { }
+		area.LocalAndRemoteArmed();
+		Assert.Contains(Object.FindObjectsOfType(typeof(Target)), o => ((Target)o).CurrentArea == area && ((Target)o).Type == EnemyType.Feul);
 	}
 
 	[Fact]
@@ -233,7 +242,7 @@ public class GameFlowTests
 	}
 
 	[Fact]
-	public void RunsBelowTheRecordAddNoStatisticsAndOfferRatingThenTheFullVersionOnceADay()
+	public void RunsBelowTheRecordAddTheirStatisticsAndOfferRatingThenTheFullVersionOnceADay()
 	{
 		Play.Start();
 		Play.Do(NewGame);
@@ -245,8 +254,9 @@ public class GameFlowTests
 		Assert.True(menu.Statistics_BestScore > 3000 && enemies > 0);
 
 		const string Reload = "tap 131\ntap 141\ntap 145\nwait 1.2\ntap 501\ntap 122";
-		Assert.NotNull(Play.Line(Play.Do(Reload), "Enjoying River Shooter?"));
-		Assert.Equal(enemies, menu.Statistics_TotalEnemies);
+		int time = menu.Statistics_PlayTime;
+		Assert.NotNull(Play.Line(Play.Do("tap 131\ntap 141\ntap 145\nwait 1.2\n" + Touch + "\nwait 2\ntap 501\ntap 122"), "Enjoying River Shooter?"));
+		Assert.Equal(time + 2, menu.Statistics_PlayTime);
 		Assert.NotNull(Play.Line(Play.Do("answer 7\n" + Reload), "Full Version"));
 		Assert.Null(Play.Line(Play.Do("answer 5\n" + Reload), "buttons:"));
 

@@ -82,6 +82,8 @@ public class GameplayTests
 		Vector3 h = Plain.main.ControlRetroHandle.transform.localPosition;
 		Assert.Equal(28.7f, h.x, 1);
 		Assert.Equal(71.8f, h.y, 1);
+		Plain.main.CRetroTouch(Plain.main.ControlRetroRoot.transform.position); // right on the centre: at rest
+		Assert.DoesNotContain("NaN", Plane("wait 0.1"));
 		Assert.Contains("frame 0", Plane("release\nwait 0.3"));
 		Assert.Equal(new Vector3(0, 0, -0.1f), Plain.main.ControlRetroHandle.transform.localPosition);
 	}

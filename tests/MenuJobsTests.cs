@@ -60,6 +60,7 @@ public class MenuJobsTests
 		Assert.Equal(ControlMode.Arrow, w.Mode); // Tilt, the first mode, goes on to Arrow
 		Assert.True(w.RootArrow.active && !w.RootTilt.active && !w.RootRetro.active);
 		Assert.Equal(1, w.RightLeft.CurrentFrame);
+		Assert.Equal(1, w.OnOff.CurrentFrame);
 		Assert.False(w.LeftHanded || w.AutoSubmitScores);
 		Assert.Equal(new Vector3(0.2f, 0.1f, -1), DeviceManager.main.getCalibration());
 		Assert.Equal(ScreenOrientation.LandscapeRight, Screen.orientation);
@@ -91,6 +92,7 @@ public class MenuJobsTests
 		foreach (AchievementIDs a in new[] { AchievementIDs.VisitCredits, AchievementIDs.UploadStatisticsInFacebook, AchievementIDs.RateTheGame })
 			Assert.True(Acheivements.main.isAchievementUnlocked(a));
 		Assert.Equal(6, Count(printed, "OpenURL: "));
+		Assert.NotNull(Play.Line(printed, "OpenURL: market://details?id=com.example.airfox"));
 		Assert.Equal(2, Count(printed, "Android does not support this!"));
 		Assert.Equal("Page: Main Menu", Play.Do("look")[0]);
 	}

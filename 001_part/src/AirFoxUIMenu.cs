@@ -609,7 +609,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			if(GameCenterBinding.isGameCenterAvailable()) {
 				Application.OpenURL("itms-apps://ax.itunes.apple.com/WebObjects/MZStore.woa/wa/viewContentsUserReviews?type=Purple+Software&id="+GameManager.main.AppStoreID);
 			} else {
-				Application.OpenURL("market://com.example.airfox");
+				Application.OpenURL("market://details?id=com.example.airfox");
 			}
 			break;
 			
@@ -1268,6 +1268,18 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	
 	public void SetBestScore(int score, int area, bool show_facebook_on_highscore)  {
 		Debug.Log("Setting Best Score");
+		// Lifetime statistics grow with every run, classic or fantasy, record or not. They are added
+		// when the run closes (true); the trial's freeze calls this before that with false.
+		if(show_facebook_on_highscore) {
+			Statistics_TotalEnemies += Plain.main.DestroyedShips + Plain.main.DestroyedHelis + Plain.main.DestroyedJet;
+			Statistics_TotalShips += Plain.main.DestroyedShips;
+			Statistics_TotalHelis += Plain.main.DestroyedHelis;
+			Statistics_TotalAero  += Plain.main.DestroyedJet;
+			Statistics_Distance += (int)Plain.main.FlyDistance;
+			Statistics_PlayTime += (int)Plain.main.PlayTime;
+			Statistics_FuelBurned += (int)Plain.main.FeulBurned;
+		}
+		
 		// The best-score check is per mode. Classic compares against Statistics_BestScore and
 		// fantasy against FantasyBestScore.
 		if((Statistics_BestScore < score 
@@ -1277,16 +1289,6 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 		
 			newhighscore = true;
 			if(Plain.main.ClassicMode == true) {
-				// Lifetime statistics grow only in classic mode and only on a new best score. Runs
-				// that do not set a record add nothing.
-				Statistics_TotalEnemies += Plain.main.DestroyedShips + Plain.main.DestroyedHelis + Plain.main.DestroyedJet;
-				Statistics_TotalShips += Plain.main.DestroyedShips;
-				Statistics_TotalHelis += Plain.main.DestroyedHelis;
-				Statistics_TotalAero  += Plain.main.DestroyedJet;
-				Statistics_Distance += (int)Plain.main.FlyDistance;
-				Statistics_PlayTime += (int)Plain.main.PlayTime;
-				Statistics_FuelBurned += (int)Plain.main.FeulBurned;
-			
 				Statistics_BestScore = score;
 				Statistics_BestArea = area;
 				

@@ -70,7 +70,7 @@ public class BitwiseFlag
 	
 	public void ToBooleanArray(bool[] array, int start, int finish)
 	{
-		for(int i=0;i<start+finish;i++)
+		for(int i=0;i<CAPACITY && start+i<finish;i++)
 			if(start+i<array.Length)
 				array[start+i] = this[i];
 	}

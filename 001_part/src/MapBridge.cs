@@ -53,10 +53,8 @@ public class MapBridge : MonoBehaviour {
 		if(!Plain.main.ClassicMode)
 			Plain.main.PlainSprite.enabled=true; //plain valid again
 		
-		else{
-			if(Map0)Map0.color = Color.gray; //valid second area color
-			if(Map1)Map1.color = Color.gray; // valid first area color
-			}
+		if(Map0)Map0.color = Color.gray; //valid second area color
+		if(Map1)Map1.color = Color.gray; // valid first area color
 		
 		_destroying=false;
 		}

@@ -384,7 +384,7 @@ public class MapManager : MonoBehaviour {
 	
 		if(b.Feul && b.Heli)
 			
-			switch(Random.Range(0,3)){
+			switch(Random.Range(0,4)){
 				case 0:
 				case 1:
 				case 2: return EnemyType.Heli;
@@ -471,6 +471,10 @@ public class MapManager : MonoBehaviour {
 					unit.Type = EnemyType.Jet;
 					
 					unit.UnitIndexInPool = Jet.getNextFishIndex();
+					
+					// An exhausted pool returns a negative index; then no jet is made.
+					if(unit.UnitIndexInPool < 0)
+						return;
 					
 					unit.Behave = BehaveType.PingMove;
 				

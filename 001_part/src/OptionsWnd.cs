@@ -108,6 +108,8 @@ public class OptionsWnd : MonoBehaviour {
 		RootTilt.SetActiveRecursively(Mode == ControlMode.Tilt);
 		RootRetro.SetActiveRecursively(Mode == ControlMode.Retro);
 		RightLeft.CurrentFrame = LeftHanded?0:1;
+		OnOff.CurrentFrame = AutoSubmitScores?0:1;
+		AutoAsk.CurrentFrame = AutoCalibrateOnStart?0:1;
 		
 		// Every state change is written straight to PlayerPrefs, so toggles persist without a
 		// separate save.

@@ -310,8 +310,10 @@ public class Plain : MonoBehaviour
         if (c.gameObject.tag == "Feul")
         {
             this.CurrentFeulTank = null;
+            // The engine sound comes back only when a refuel in flight ends.
+            if (this.refeuling && state == PlainState.Flying && refreshing == false)
+                SetSoundState(SoundState.Engine);
             this.refeuling = false;
-            SetSoundState(SoundState.Engine);
         }
     }
     
@@ -569,11 +571,11 @@ public class Plain : MonoBehaviour
     {
         // Stick input is the direction from the control center, scaled by distance capped at
         // RetroHandleRatio. A touch 150 units right of center with ratio 300 gives sx = 0.5. A
-        // touch exactly at the center makes len 0 and the division undefined.
+        // touch exactly at the center gives no direction, so the stick stays at rest.
         Vector2 dir = pos - ControlRetroRoot.transform.position;
         float len = dir.magnitude;
-        this.sx = dir.x / len;
-        this.sy = dir.y / len;
+        this.sx = len == 0f ? 0f : dir.x / len;
+        this.sy = len == 0f ? 0f : dir.y / len;
         len = Mathf.Min(len, RetroHandleRatio);
         this.sx *= len / RetroHandleRatio;
         this.sy *= len / RetroHandleRatio;

@@ -26,8 +26,7 @@ public class UIMenu : MonoBehaviour {
 	public GameObject PauseGame;
     public string Title {
         get { return TitleText.text; }
-        // Writes through main rather than this, so the shadow follows the menu that woke last.
-        set { TitleText.text = main.TitleTextShadow.text = value; }
+        set { TitleText.text = TitleTextShadow.text = value; }
     }
 
 	public GameObject MenuRoot;

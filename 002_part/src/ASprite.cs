@@ -81,6 +81,7 @@ public class ASprite : AnimBase
 	// !! For internal 
 	protected override void SetFrame(int index)
 	{
+		_current_frame = index;
 		// DoCoord1 decides whether the frame goes to the second UV set or to the main manual
 		// coordinate.
 		if(!_frame.DoCoord1)

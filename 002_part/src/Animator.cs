@@ -26,6 +26,9 @@ public class Animator : MonoBehaviour
 	
 	private float flow_synch;
 	
+	// Each Stop method counts its stops, so a delayed start still waiting sees that it was stopped.
+	private int fade_stops, move_stops, rotate_stops, scale_stops, color_stops;
+	
 	void Awake()
 	{
 		_CheckForDisabling();
@@ -204,33 +207,32 @@ public class Animator : MonoBehaviour
 	public void StopColoring()
 	{
 		VertexColor.playing = false;
-		// Stops a delayed start that is still waiting. StopCoroutine by name only matches
-		// coroutines started by name.
-		base.StopCoroutine("_VertexColorTo");
+		// Also cancels a delayed start that is still waiting.
+		color_stops++;
 	}
 	
 	public void StopFade()
 	{
 		Fade.playing = false;
-		base.StopCoroutine("_FadeTo");
+		fade_stops++;
 	}
 	
 	public void StopMove()
 	{
 		Move.playing = false;
-		base.StopCoroutine("_MoveTo");
+		move_stops++;
 	}
 	
 	public void StopScale()
 	{
 		Scale.playing = false;
-		base.StopCoroutine("_ScaleTo");
+		scale_stops++;
 	}
 	
 	public void StopRotate()
 	{
 		Rotate.playing = false;
-		base.StopCoroutine("_RotateTo");
+		rotate_stops++;
 	}
 	
 	public void StopAll()
@@ -244,8 +246,10 @@ public class Animator : MonoBehaviour
 	{
 		// After the delay, the stored setting is reused, so this call must come after Fade is
 		// assigned.
+		int stops = fade_stops;
 		yield return new WaitForSeconds(wait);
-		FadeTo(alpha, Fade);
+		if(stops == fade_stops)
+			FadeTo(alpha, Fade);
 	}
 	
 	/// <summary>
@@ -291,8 +295,10 @@ public class Animator : MonoBehaviour
 	
 	IEnumerator _RotateZTo(float z, float wait)
 	{
+		int stops = rotate_stops;
 		yield return new WaitForSeconds(wait);
-		RotateZTo(z, Rotate);
+		if(stops == rotate_stops)
+			RotateZTo(z, Rotate);
 	}
 	
 	/// <summary>
@@ -337,8 +343,10 @@ public class Animator : MonoBehaviour
 	
 	IEnumerator _MoveTo(Vector3 pos, float wait)
 	{
+		int stops = move_stops;
 		yield return new WaitForSeconds(wait);
-		MoveTo(pos, Move);
+		if(stops == move_stops)
+			MoveTo(pos, Move);
 	}
 	
 	/// <summary>
@@ -382,8 +390,10 @@ public class Animator : MonoBehaviour
 	
 	IEnumerator _ScaleTo(Vector2 size, float wait)
 	{
+		int stops = scale_stops;
 		yield return new WaitForSeconds(wait);
-		ScaleTo(size, Scale);
+		if(stops == scale_stops)
+			ScaleTo(size, Scale);
 	}
 	
 	/// <summary>
@@ -426,8 +436,10 @@ public class Animator : MonoBehaviour
 	
 	IEnumerator _VertexColorTo(Color c, float wait)
 	{
+		int stops = color_stops;
 		yield return new WaitForSeconds(wait);
-		VertexColorTo(c, VertexColor);
+		if(stops == color_stops)
+			VertexColorTo(c, VertexColor);
 	}
 	
 	/// <summary>

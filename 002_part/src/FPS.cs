@@ -46,8 +46,7 @@ public class FPS : MonoBehaviour
 			interval_conter = 0;
 		}
 		
-		// ExtraMSG is appended to the format string itself, so any braces in it are read as format
-		// items.
-		txt.text = string.Format("FPS: {0: #}   cFPS: {1: #.#}\n" + ExtraMSG, _lastf, 1f/Time.deltaTime);
+		// ExtraMSG is appended after formatting, so braces in it are shown as they are.
+		txt.text = string.Format("FPS: {0: #}   cFPS: {1: #.#}\n", _lastf, 1f/Time.deltaTime) + ExtraMSG;
 	}
 }

@@ -299,6 +299,7 @@ public class FingerManager : MonoBehaviour
 						
 						break;
 						
+					case TouchPhase.Canceled:
 					case TouchPhase.Ended:
 						fingers[i].world2DPos = (Vector2)Camera.main.ScreenToWorldPoint(myTouches[i].position);
 						
@@ -332,8 +333,6 @@ public class FingerManager : MonoBehaviour
 						}
 						break;
 						
-					case TouchPhase.Canceled:
-						break;
 					}
 				}
 				// Skips the mouse path so that simulated mouse events from touches are not

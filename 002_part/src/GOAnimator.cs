@@ -17,6 +17,9 @@ public class GOAnimator : MonoBehaviour {
 	private ActionSetting Move;
 	private ActionSetting Rotate;
 	
+	// Each Stop method counts its stops, so a delayed start still waiting sees that it was stopped.
+	private int move_stops, rotate_stops;
+	
 	/// <summary>
 	/// Starts disabled when nothing is playing, so Update costs nothing until a move or rotation
 	/// begins.
@@ -113,11 +116,11 @@ public class GOAnimator : MonoBehaviour {
 	
 	public void StopMove() { 
 		Move.playing = false;
-		StopCoroutine("_MoveTo"); 		
+		move_stops++;
 	}
 	public void StopRotate() {
 		Rotate.playing = false;
-		StopCoroutine("_RotateTo"); 	
+		rotate_stops++;
 	}
 	/// <summary>
 	/// Only stops delayed starts still waiting. Actions already playing keep running, because their
@@ -128,10 +131,11 @@ public class GOAnimator : MonoBehaviour {
 	}
 	
 	IEnumerator _RotateZTo( float  z,  float wait) {
+		int stops = rotate_stops;
 		yield return new WaitForSeconds(wait);
 		// Uses the Rotate stored when the delay was scheduled; a RotateZTo call during the wait
 		// replaces it.
-		RotateZTo(z, Rotate);      
+		if(stops == rotate_stops) { RotateZTo(z, Rotate); }
 	}
 	
 	
@@ -165,8 +169,9 @@ public class GOAnimator : MonoBehaviour {
 	}
 
 	IEnumerator _MoveTo(Vector3 pos, float wait) {
+		int stops = move_stops;
 		yield return new WaitForSeconds(wait);
-		MoveTo(pos, Move);      
+		if(stops == move_stops) { MoveTo(pos, Move); }
 	}
 
 	public void MoveTo(Vector3 pos, float wait, ActionSetting  setting) {

@@ -150,14 +150,15 @@ public class GameManager : MonoBehaviour {
 
 
 	void Awake () { 
-		// A later instance is only logged. It still runs the rest of Awake, including the RunCount
-		// step.
+		// A later instance is logged and destroyed, before the RunCount step.
 		if(_refrence == null) {
 			_refrence = this; 
 			DontDestroyOnLoad(this);
 		}
 		else {
 			Debug.LogError("Multiply refrences for singleton class GameManager not allowed!");
+			Destroy(this);
+			return;
 		}
 		
 		// _run_count holds the launches before this one, so the first launch reads 0 and stores 1.
@@ -241,14 +242,14 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void SetPause(bool state) {
-		// Pause and resume should alternate, since each pause overwrites the saved scale. Events
-		// fire whether or not TimeScalePause is set.
+		// Only the first of repeated pauses saves the scale, so a resume restores the one from
+		// before the pause. Events fire whether or not TimeScalePause is set.
 		if(state) { 
-			_paused = true;
 			if(TimeScalePause) {
-				_time_scale = Time.timeScale;
+				if(!_paused) { _time_scale = Time.timeScale; }
 				Time.timeScale = 0; 
 			}
+			_paused = true;
 			if(OnGamePause != null) {
 				OnGamePause();
 			}

@@ -38,6 +38,14 @@ public class OnlineGamePrefab : MonoBehaviour
 		// Wait until the download is done
 		yield return bnr;
 		
+		// A failed download keeps the loading image and caches nothing, so a later call tries again.
+		if(bnr.error != null)
+		{
+			Debug.Log(bnr.error);
+			ResetGameImage();
+			yield break;
+		}
+		
 		// Only UnityException is caught. Other exception types thrown while applying the texture
 		// propagate out of the coroutine.
 		try

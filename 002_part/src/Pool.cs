@@ -104,9 +104,7 @@ public class Pool : MonoBehaviour {
 	}
 	
 	public void FreePool(int index) {
-		for(int c = 0; c < PrefabsPoolSize; c ++) {
-			_pool[c].Alive = false;
-		}
+		_pool[index].Alive = false;
 	}
 	
 	public void ForceFreePool() {
@@ -117,9 +115,7 @@ public class Pool : MonoBehaviour {
 	
 	
 	public void ForceFreePool(int index) {
-		for(int c = 0; c < PrefabsPoolSize; c ++) {
-			_pool[c].ForceKill();
-		}
+		_pool[index].ForceKill();
 	}
 	
 }

@@ -139,8 +139,7 @@ public class SoundManager : MonoBehaviour
     }
 
 	/// <summary>
-	/// Master and mute share AudioListener.volume. Changing MasterVolume while muted makes audio
-	/// audible again, but _mute stays true.
+	/// Master and mute share AudioListener.volume: muted it is 0, else the master volume.
 	/// </summary>
 	void _updateMute()
 	{
@@ -169,6 +168,7 @@ public class SoundManager : MonoBehaviour
 	}
 	void _updateMasterVolume()
 	{
-		AudioListener.volume = this._master;
+		// While muted the listener stays silent; the new master volume applies on unmute.
+		_updateMute();
 	}
 }

@@ -17,8 +17,6 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
-		/// <summary>As in Unity, stops only coroutines started by method name; none is started so here, so it stops nothing.</summary>
-		public void StopCoroutine(string methodName) { }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
 	}
 

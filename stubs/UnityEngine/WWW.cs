@@ -27,14 +27,13 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(m_result.bytes); } }
 
 		/// <summary>
-		/// A placeholder texture of the downloaded image's size (8x8 when it is not a PNG or JPEG);
-		/// a failed download has none and throws UnityException.
+		/// A placeholder texture of the downloaded image's size (8x8 when it is not a PNG or JPEG, as
+		/// for a failed download).
 		/// </summary>
 		public Texture2D texture
 		{
 			get
 			{
-				if (m_result.error != null) throw new UnityException("WWW failed: " + m_result.error);
 				if (m_texture == null)
 				{
 					m_texture = new Texture2D(8, 8);
