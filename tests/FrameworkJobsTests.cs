@@ -5,7 +5,7 @@ using Xunit;
 using R = XcodeMessageResult;
 using Object = UnityEngine.Object;
 
-// Jobs 23-35: the framework (002_part) where the game uses it, through the start's scene.
+// Jobs 23-35: the framework where the game uses it, through the start's scene.
 public class FrameworkJobsTests
 {
 	static string At(int id)
