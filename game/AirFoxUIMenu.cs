@@ -626,8 +626,8 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			break;
 			
 		case 207://reset game
-			XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "Reset Game", "Are you sure you want to reset your River Raid progress?", delegate(XcodeMessageResult obj) {
-				if(obj == XcodeMessageResult.Yes) {
+			XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "Reset Game", "Are you sure you want to reset your River Raid progress?", delegate(XcodeMessageResult result) {
+				if(result == XcodeMessageResult.Yes) {
 					Debug.Log("Reset...");
 					PlayerPrefs.SetInt(Plain.PPLevel, 0);
 					PlayerPrefs.SetInt(Plain.PPLife, 0);
@@ -758,8 +758,8 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			
 		case 132: //open wifi (with confirm)
 			if(GameManager.main.isTrailVersion == true) {
-				XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid Lite", "This is a lite version of River Raid, would you like to download the full version and enjoy the Multiplayer game?", delegate(XcodeMessageResult obj) {
-					if(obj == XcodeMessageResult.Yes) {
+				XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid Lite", "This is a lite version of River Raid, would you like to download the full version and enjoy the Multiplayer game?", delegate(XcodeMessageResult result) {
+					if(result == XcodeMessageResult.Yes) {
 						GameManager.main.OpenFullVersionAppStorePage();
 					}
 				});
@@ -943,7 +943,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			}
 			
 			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
-				Plain.main.CMVerticalReset();
+				Plain.main.CMHorizontalReset();
 			}
 			break;
 			
@@ -952,7 +952,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				Plain.main.CMoveRight();
 			}
 			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
-				Plain.main.CMVerticalReset();
+				Plain.main.CMHorizontalReset();
 			}
 			break;
 			
@@ -961,7 +961,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				Plain.main.CAccelerate();
 			}
 			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
-				Plain.main.CMHorizontalReset();
+				Plain.main.CMVerticalReset();
 			}
 			break;
 			
@@ -971,7 +971,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			}
 			
 			if(type == UIEventEvent.CButton_Detouched || type == UIEventEvent.CButton_Canceled) {
-				Plain.main.CMHorizontalReset();
+				Plain.main.CMVerticalReset();
 			}
 			break;
 			
@@ -1266,11 +1266,11 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	}
 	#endregion
 	
-	public void SetBestScore(int score, int area, bool show_facebook_on_highscore)  {
+	public void SetBestScore(int score, int area, bool runClosed)  {
 		Debug.Log("Setting Best Score");
 		// Lifetime statistics grow with every run, classic or fantasy, record or not. They are added
 		// when the run closes (true); the trial's freeze calls this before that with false.
-		if(show_facebook_on_highscore) {
+		if(runClosed) {
 			Statistics_TotalEnemies += Plain.main.DestroyedShips + Plain.main.DestroyedHelis + Plain.main.DestroyedJet;
 			Statistics_TotalShips += Plain.main.DestroyedShips;
 			Statistics_TotalHelis += Plain.main.DestroyedHelis;
@@ -1294,7 +1294,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				
 				
 				// No share prompt is started while another message box is open.
-				if(XcodeBridge.main.isAnyMessageOpen() == false && show_facebook_on_highscore) {
+				if(XcodeBridge.main.isAnyMessageOpen() == false && runClosed) {
 					// In the trial version, the score is posted only while the area is below the
 					// trial bridge limit.
 					if(!GameManager.main.isTrailVersion || area < MapManager.main.TrailVersionMaxBridges) {
@@ -1305,7 +1305,7 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				FantasyBestArea = area;
 				FantasyBestScore = score;
 			
-				if(XcodeBridge.main.isAnyMessageOpen() == false && show_facebook_on_highscore) {
+				if(XcodeBridge.main.isAnyMessageOpen() == false && runClosed) {
 					if(!GameManager.main.isTrailVersion || area < MapManager.main.TrailVersionMaxBridges) {
 						FacebookPostFantasy(score, area);
 					}
@@ -1347,19 +1347,19 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 	}
 	
 	public void ShowTrailMessage() {
-		XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult obj) {
-			if(obj == XcodeMessageResult.Yes) {
+		XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult result) {
+			if(result == XcodeMessageResult.Yes) {
 				GameManager.main.OpenFullVersionAppStorePage();
 			}
 		});
 	}
 	
 	public void ShowTrailMessageAndCloseOnAnswer() {
-		XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult obj) {
+		XcodeBridge.main.ShowMessageBox(XcodeMessageType.YesNo, "River Raid HD Full Version", "This is a lite version of River Raid HD. whould you like to buy it as a full version and enjoy the game without the advertise banner and any limitations on Fantasy Mode?", delegate(XcodeMessageResult result) {
 			// The game is closed whatever the player answers. The store opens only for Yes.
 			Plain.main.EndGameFromTrailFreeze();
 			
-			if(obj == XcodeMessageResult.Yes) {
+			if(result == XcodeMessageResult.Yes) {
 				GameManager.main.OpenFullVersionAppStorePage();
 			}
 		});
@@ -1381,8 +1381,8 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			"Challenge Me", GameManager.main.GetAppStoreURL(), string.Empty, delegate(FacebookAgentEvent ev) {
 				if(ev == FacebookAgentEvent.PublishSuccess) {
 				} else if(ev == FacebookAgentEvent.PublishFailed) {
-					XcodeBridge.main.ShowMessageBox(XcodeMessageType.RetryCancel, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult obj) {
-						if(obj == XcodeMessageResult.Retry) {
+					XcodeBridge.main.ShowMessageBox(XcodeMessageType.RetryCancel, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult result) {
+						if(result == XcodeMessageResult.Retry) {
 							// A retry calls this method again, so the network and flying checks
 							// are run again.
 							FacebookPostClassic(score, area);
@@ -1408,8 +1408,8 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 			delegate(FacebookAgentEvent ev) {
 				if(ev == FacebookAgentEvent.PublishSuccess) {
 				} else if(ev == FacebookAgentEvent.PublishFailed) {
-					XcodeBridge.main.ShowMessageBox(XcodeMessageType.RetryCancel, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult obj) {
-						if(obj == XcodeMessageResult.Retry) {
+					XcodeBridge.main.ShowMessageBox(XcodeMessageType.RetryCancel, "Error", FacebookAgent.main.LastError, delegate(XcodeMessageResult result) {
+						if(result == XcodeMessageResult.Retry) {
 							FacebookPostFantasy(score, area);
 						}
 					});
@@ -1433,10 +1433,10 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 					// Adding 8 skips the "<latest>" tag itself. If the tag is missing, IndexOf
 					// returns -1 and this becomes 7. The closing index is then -1, the check below
 					// fails, and LatestAppNews keeps its old value.
-					int lastnewsindex = data.IndexOf("<latest>", 0) + 8;
-					int lastnewsindex2 = data.IndexOf("</latest>", 0);
-					if(lastnewsindex2 >= lastnewsindex) {
-						LatestAppNews = data.Substring(lastnewsindex , lastnewsindex2-lastnewsindex);
+					int latestStart = data.IndexOf("<latest>", 0) + 8;
+					int latestEnd = data.IndexOf("</latest>", 0);
+					if(latestEnd >= latestStart) {
+						LatestAppNews = data.Substring(latestStart , latestEnd-latestStart);
 					}
 					
 					Debug.Log("Latest News Found On: " + LatestAppNews);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public delegate string PathFromGUIDDelegate(string path);
+public delegate string PathFromGUIDDelegate(string guid);
 public delegate Object LoadAssetDelegate(string path, System.Type type);
-public delegate string GUIDFromPathDelegate(string guid);
+public delegate string GUIDFromPathDelegate(string path);
 
 public delegate Object AssetLoaderDelegate(string path, System.Type type);
 public delegate string GetAssetPathDelegate(Object asset);

@@ -98,8 +98,8 @@ public class Multiplayer : MonoBehaviour {
 		if(isAcceptingConnection)
 		{
 			// The returned slot index becomes the client's ID. The ID is sent only to that player.
-			int len = AddNetworkPlayerForServer(player , "Player");
-			SetPlayerSelfID(len , player);
+			int id = AddNetworkPlayerForServer(player , "Player");
+			SetPlayerSelfID(id , player);
 			if(UIMenu.main.CurrentPageName == "WiFi"){
 				AirFoxUIMenu.main.UpdateMultiplayerWiFiPage();
 				AirFoxUIMenu.main.DataMoreTxt.text = "Client is connected. Tap Start to begin.";
@@ -438,7 +438,7 @@ public class Multiplayer : MonoBehaviour {
 	private void _recieve_PlainData(float absolute , float x , int codeddata)
 	{
 		// For 5713 this gives frame 2, sender 1, score 57.
-		int score = codeddata % 10 - 1;
+		int frame = codeddata % 10 - 1;
 		int sender = ((codeddata - codeddata%10)%100)/10;
 		int playerScore = (codeddata - codeddata%100)/100;
 
@@ -447,7 +447,7 @@ public class Multiplayer : MonoBehaviour {
 				// The higher plane leads. On an exact tie the host is treated as leader, so the
 				// two devices do not both claim the lead.
 				inlead = (absolute < Plain.main.MyTransform.position.y)?true:(absolute > Plain.main.MyTransform.position.y)?false:Network.isServer;
-				Players[sender].ProcessData(absolute,x,score,playerScore);
+				Players[sender].ProcessData(absolute,x,frame,playerScore);
 			}else Players[sender].Score = playerScore;
 		}
 	}

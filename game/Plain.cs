@@ -554,15 +554,11 @@ public class Plain : MonoBehaviour
             this.TakeOff();
     }
     
-    /// <summary>
-    /// Despite the name, this clears horizontal input (sx), and CMHorizontalReset clears vertical
-    /// input (sy).
-    /// </summary>
-    public void CMVerticalReset()
+    public void CMHorizontalReset()
     {
         this.sx = 0f;
     }
-    public void CMHorizontalReset()
+    public void CMVerticalReset()
     {
         this.sy = 0f;
     }
@@ -596,7 +592,7 @@ public class Plain : MonoBehaviour
             ActionSetting.ParamsAnimator(0.25f, 1, false, EaseMode.CubicOut));
     }
     
-    private void updateFrameWithVerticalMove()
+    private void updateFrameWithHorizontalMove()
     {
         // A dead zone of ±0.15 keeps small inputs on the level frame (0). Frame 1 is for right
         // input and frame 2 for left. Frame 3 is the crash frame set elsewhere.
@@ -654,7 +650,7 @@ public class Plain : MonoBehaviour
                 this.sy = Mathf.Clamp(DeviceManager.main.getAcceleration().y, -MaxClamp.y, MaxClamp.y) * 1f / MaxClamp.y;
             }
             
-            this.updateFrameWithVerticalMove();
+            this.updateFrameWithHorizontalMove();
             
             // The frame step is capped at 0.02 s, so a long frame moves the plane less instead of
             // jumping it through colliders. Play time and fuel burn still use the full deltaTime.

@@ -105,9 +105,9 @@ public class UIMenu : MonoBehaviour {
 
     void Start() {
         // Keeps x and z and sets only y to YiPhone.
-        float a = MenuRoot.transform.localPosition.x;
-        float b = MenuRoot.transform.localPosition.z;
-        MenuRoot.transform.localPosition = new Vector3(a, YiPhone, b);
+        float x = MenuRoot.transform.localPosition.x;
+        float z = MenuRoot.transform.localPosition.z;
+        MenuRoot.transform.localPosition = new Vector3(x, YiPhone, z);
 
         title_visible = false;
         // Remembered before the title is pushed to y 200, so it holds the title's scene position.
