@@ -319,8 +319,8 @@ public class Acheivements:MonoBehaviour
 		{
 			this.AcheivementSpr.gameObject.SetActiveRecursively(true);
 		}
-		DescTxt.text = Messages[(int)index];
-		TitleTxt.text = Titles[(int)index];
+		DescTxt.text = Messages[index];
+		TitleTxt.text = Titles[index];
 		// The banner is moved off screen first so that each slide-in starts from the same place.
 		this.AcheivementSpr.transform.localPosition = new Vector3(0,NotificationOutY,0);
 		this.AcheivementSpr.animator.MoveTo(

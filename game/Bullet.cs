@@ -16,7 +16,7 @@ public class Bullet : MonoBehaviour {
 		
 		// The frame time is capped at 0.02 s, so a slow frame cannot skip the bullet past
 		// colliders. The step is truncated to whole units.
-		BulletTransform.localPosition += new Vector3(0, (int)((float) Plain.main.BulletSpeed * Mathf.Min(Time.deltaTime, 0.02f)),0);
+		BulletTransform.localPosition += new Vector3(0, (int)(Plain.main.BulletSpeed * Mathf.Min(Time.deltaTime, 0.02f)),0);
 		
 		//MakeSafe after 0.7 s
 		if(Time.time - fire_time >= 0.7f) MakeSafe(false);

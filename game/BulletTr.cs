@@ -21,7 +21,7 @@ public class BulletTr : MonoBehaviour {
 		
 		// The sideways step is the forward step times FireDirection and SpeedCorrection; with the
 		// defaults it is half as wide, going toward FireDirection's side.
-		BulletTransform.localPosition += new Vector3((int)((float) Plain.main.BulletSpeed * Mathf.Min(Time.deltaTime, 0.02f)) * FireDirection * SpeedCorrection , (int)((float) Plain.main.BulletSpeed * Mathf.Min(Time.deltaTime, 0.02f)),0);
+		BulletTransform.localPosition += new Vector3((int)(Plain.main.BulletSpeed * Mathf.Min(Time.deltaTime, 0.02f)) * FireDirection * SpeedCorrection , (int)(Plain.main.BulletSpeed * Mathf.Min(Time.deltaTime, 0.02f)),0);
 		
 		//MakeSafe after 0.7 s
 		if(Time.time - fire_time >= 0.7f) MakeSafe(false);

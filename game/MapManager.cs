@@ -445,7 +445,7 @@ public class MapManager : MonoBehaviour {
 				
 				unit.WayToMove = Random.Range(50, 450);
 				
-				unit.HalfDistance = (int)((float) w / Random.Range(2, 4));
+				unit.HalfDistance = (int)(w / Random.Range(2, 4));
 				
 				// Areas narrower than 130 keep units centred; wider ones scatter them with a
 				// 78-unit margin from each edge.

@@ -68,8 +68,8 @@ public class Plain : MonoBehaviour
                 Debug.Log("Count Ships: " + all);
                 // Dividing by 100 and multiplying by 100 returns the raw count. The int cast only
                 // truncates the float, so 100 kills report exactly 100.
-                Acheivements.main.ReportAhievement(AchievementIDs.Shoot100Ships, (float)(int)(all / 100.0f * 100f));
-                Acheivements.main.ReportAhievement(AchievementIDs.Shoot1000Ships, (float)(int)(all / 1000.0f * 100f));
+                Acheivements.main.ReportAhievement(AchievementIDs.Shoot100Ships, (int)(all / 100.0f * 100f));
+                Acheivements.main.ReportAhievement(AchievementIDs.Shoot1000Ships, (int)(all / 1000.0f * 100f));
             }
         }
     }
@@ -85,8 +85,8 @@ public class Plain : MonoBehaviour
         if (ClassicMode) {
             int all = AirFoxUIMenu.main.Statistics_TotalHelis + _DestroyedHelis;
             if (all % 25 == 0 && all <= 1000) {
-                Acheivements.main.ReportAhievement(AchievementIDs.Shoot100Helis, (float)(int)(all / 100.0f * 100f));
-                Acheivements.main.ReportAhievement(AchievementIDs.Shoot1000Helis, (float)(int)(all / 1000.0f * 100f));
+                Acheivements.main.ReportAhievement(AchievementIDs.Shoot100Helis, (int)(all / 100.0f * 100f));
+                Acheivements.main.ReportAhievement(AchievementIDs.Shoot1000Helis, (int)(all / 1000.0f * 100f));
             }
         }
     }
@@ -104,8 +104,8 @@ public class Plain : MonoBehaviour
             // Jets use a lower ceiling of 100 than ships and helicopters. At all = 75, the 50-jet
             // achievement gets 150% and the 100-jet one gets 75%.
             if (all % 25 == 0 && all <= 100) {
-                Acheivements.main.ReportAhievement(AchievementIDs.Shoot50Aero, (float)(int)(all / 50.0f * 100f));
-                Acheivements.main.ReportAhievement(AchievementIDs.Shoot100Aero, (float)(int)(all / 100.0f * 100f));
+                Acheivements.main.ReportAhievement(AchievementIDs.Shoot50Aero, (int)(all / 50.0f * 100f));
+                Acheivements.main.ReportAhievement(AchievementIDs.Shoot100Aero, (int)(all / 100.0f * 100f));
             }
         }
     }
@@ -276,7 +276,7 @@ public class Plain : MonoBehaviour
         {
             // OnTriggerStay calls this repeatedly, so the match line is remembered. This keeps
             // each line from marking its map as traveled more than once.
-            if ((Object)this.last_triggered_for_matchline != (Object)c)
+            if (this.last_triggered_for_matchline != c)
             {
                 Debug.Log("End of this map: ");
                 this.last_triggered_for_matchline = c;

@@ -242,7 +242,6 @@ public class Target : MonoBehaviour, Fish {
 		}
 		
 		dir = InitDirection;
-		Vector3 real_pos = pos;
 		// Fuel tanks never change sprite orientation.
 		if(Type != EnemyType.Feul)
 		{
@@ -256,7 +255,7 @@ public class Target : MonoBehaviour, Fish {
 			}
 		}
 		start_x = pos.x;
-		transform.position = real_pos;
+		transform.position = pos;
 	}
 
 	public void RemoteDestroy()
