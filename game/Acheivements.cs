@@ -115,8 +115,8 @@ public class Acheivements:MonoBehaviour
 	void _findStupidestPerson ()
 	{
 		bool flawless = true;
-		// Achievements 0 to 22 are the ones that must all be unlocked.
-		for(int i=0; i<23; i++)
+		// Every achievement before ResetAndRemakeAll must be unlocked.
+		for(int i=0; i<(int)AchievementIDs.ResetAndRemakeAll; i++)
 		{
 			flawless = flag[i];
 			if(!flawless)
@@ -132,7 +132,7 @@ public class Acheivements:MonoBehaviour
 		bool flawless = true;
 		// This is checked before the flags are cleared, because clearing them would lose the
 		// answer.
-		for(int i=0; i<23; i++)
+		for(int i=0; i<(int)AchievementIDs.ResetAndRemakeAll; i++)
 		{
 			flawless = flag[i];
 			if(!flawless)

@@ -63,8 +63,8 @@ public class OptionsWnd : MonoBehaviour {
 		MuteObj.transform.localPosition = SoundManager.main.MusicVolume == 0 ? MutePos : UnMutePos;
 		SFXObj.transform.localPosition = SoundManager.main.SFXVolume == 0 ? MuteFXPos : UnMutFXPos;
 		
-		// Missing keys fall back to mode 0 and to all flags on.
-		Mode = (ControlMode)PlayerPrefs.GetInt(PPControlMode,0);
+		// Missing keys fall back to Tilt and to all flags on.
+		Mode = (ControlMode)PlayerPrefs.GetInt(PPControlMode,(int)ControlMode.Tilt);
 		AutoCalibrateOnStart = PlayerPrefs.GetInt(PPCalibrateOnStart , 1) == 1;
 		AutoSubmitScores = PlayerPrefs.GetInt(PPAutoSubmit , 1) == 1;
 		LeftHanded = PlayerPrefs.GetInt(PPControlHand , 1) == 1;

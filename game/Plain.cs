@@ -848,7 +848,7 @@ public class Plain : MonoBehaviour
         XcodeBridge.main.ShowMessageBox(XcodeMessageType.OK, "Enjoy it !", string.Empty, null);
         for (int i = 0 ;i < this.IceMaterials.Length; i++)
         {
-            this.IceMaterials[i].color = new Color (0.5f, 0.5f, 0.5f, 1);
+            this.IceMaterials[i].color = Color.gray;
         }
         state = PlainState.WaitForTap;
     }
@@ -1108,7 +1108,7 @@ public class Plain : MonoBehaviour
             SaveCurrentGame();
             for (int i = 0 ;i < this.IceMaterials.Length; i++)
             {
-                this.IceMaterials[i].color = new Color (0.5f, 0.5f, 0.5f, 1);
+                this.IceMaterials[i].color = Color.gray;
             }
             
             AirFoxUIMenu.main.SetBestScore(Score, MapManager.main.CurrentLevel, true);
