@@ -460,8 +460,8 @@ public class AirFoxUIMenu : MonoBehaviour ,UIMenuCustomizer {
 				credits_number = 0;
 			}
 			
-			// The count keeps rising past 6 on later taps, or resets on a wrong tap, so the
-			// credits open only on the tap that lands exactly on 6.
+			// Any tap after 6 resets the count, so the credits open only on the tap that lands
+			// exactly on 6.
 			if(credits_number == 6) {
 				ShowCredits();
 			}

@@ -510,8 +510,8 @@ public class MapManager : MonoBehaviour {
 	/// <summary>
 	/// Level to map: even levels use the alphabet maps (stored first in maps), odd levels the
 	/// numeric ones, each cycling. Example with 3 alphabet and 2 numeric maps: level 4 gives
-	/// maps[2], level 5 gives maps[(2%2)+3] = maps[3]. A negative level such as -1 from PrevMap
-	/// would give a negative index.
+	/// maps[2], level 5 gives maps[(2%2)+3] = maps[3]. A level below -1 can give a negative
+	/// index.
 	/// </summary>
 	private Map getMapOfLevel(int l){
 		if((l) % 2 == 0) //Alphabet

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Callbacks for each menu page element; index identifies the element within the page.
+/// Callbacks for menu page changes and menu open/close; index is the page's index in UIMenu.Pages.
 /// </summary>
 public interface UIMenuCustomizer {
     void OnShowPageElements(MenuPage page, int index);
