@@ -11,13 +11,13 @@ public abstract class EasyColliderTouch : MonoBehaviour
     /// </summary>
     protected virtual void Start()
     {
-		FingerManager.main.RegisterColliderListener(aColliderEvent,collider);
+		FingerManager.main.RegisterColliderListener(handleColliderEvent,collider);
     }
 	
 	/// <summary>
 	/// Exited maps to the cancel hook, so subclasses see a finger leaving the collider as a cancel.
 	/// </summary>
-	private void aColliderEvent(TouchColliderEvent e, TouchData t)
+	private void handleColliderEvent(TouchColliderEvent e, TouchData t)
 	{
 		// call default functions.
 		switch(e)

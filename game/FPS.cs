@@ -14,7 +14,7 @@ public class FPS : MonoBehaviour
 	private static FPS _ref;
 	private GUIText txt;
 	
-	private GameObject obj;
+	private GameObject textObject;
 	
 	public static FPS main { get { return _ref; } }
 	
@@ -25,11 +25,11 @@ public class FPS : MonoBehaviour
 	void Awake() { _ref = this; }
 	
 	void Start () {
-		obj = new GameObject();
-		obj.transform.parent = null;
-		obj.transform.localPosition = new Vector3(0.01f,0.15f,0);
-		obj.name = "FPS & Timing";
-		txt = obj.AddComponent(typeof(GUIText)) as GUIText;
+		textObject = new GameObject();
+		textObject.transform.parent = null;
+		textObject.transform.localPosition = new Vector3(0.01f,0.15f,0);
+		textObject.name = "FPS & Timing";
+		txt = textObject.AddComponent(typeof(GUIText)) as GUIText;
 		txt.material.color = TextColor;
 		txt.font = font;
 		interval = 0;

@@ -113,20 +113,20 @@ class Finger
 		if( colliders != null )
 		{
 			// The nested scans cost O(n·m), which suits the few colliders a single ray hits.
-			bool b = false;
+			bool found = false;
 			for(int i=0;i < c.Length;i++)
 			{
-				b = false;
+				found = false;
 				for(int k=0;k < colliders.Length;k++)
 				{
 					if( colliders[k] == c[i].collider )
 					{
-						b = true;
+						found = true;
 						break;
 					}
 				}
 				
-				if( b )
+				if( found )
 				{
 					fm.callColliderTouches(c[i].collider,TouchColliderEvent.Moved,td);
 				}else{
@@ -137,16 +137,16 @@ class Finger
 			// check for colliders that are no longer touched
 			for(int i=0;i < colliders.Length;i++)
 			{
-				b = false;
+				found = false;
 				for(int k=0;k < c.Length;k++)
 				{
 					if( c[k].collider == colliders[i] )
 					{
-						b = true;
+						found = true;
 						break;
 					}
 				}
-				if( !b )
+				if( !found )
 				{
 					fm.callColliderTouches(colliders[i],TouchColliderEvent.Exited,td);
 				}
