@@ -240,33 +240,33 @@ public class Camera2D : MonoBehaviour
 		
 		// Forced to landscape so the ratio compares against the landscape 960x640 design size.
 		Vector3 screen 		= GetLandscapeScreenSize(GetCurrentDeviceScreenSize()); 
-		Vector3 srcreensize	= new Vector3(960,640, Depth); 
+		Vector3 designSize	= new Vector3(960,640, Depth); 
 		
-		float preferred 	= (float)screen.x / screen.y;
-		float gamesize		= (float)srcreensize.x / srcreensize.y;
+		float screenAspect	= screen.x / screen.y;
+		float designAspect	= designSize.x / designSize.y;
 		
 		
 		float scale = 0;
-		if(preferred > gamesize)
+		if(screenAspect > designAspect)
 		{
 			
 			//Fit height
-			scale			= (float)screen.y/srcreensize.y;
-			float x			= scale * srcreensize.x;
+			scale			= screen.y/designSize.y;
+			float x			= scale * designSize.x;
 			delta			= new Vector2(screen.x-x, 0);
 			
 		}else
 		{
 			
 			//Fit width
-			scale			= (float)screen.x/srcreensize.x;
-			float y			= scale * srcreensize.y;
+			scale			= screen.x/designSize.x;
+			float y			= scale * designSize.y;
 			delta			= new Vector2(0, screen.y-y);
 			
 		}
 		
 		
-		return new Vector3(960+delta.x/scale, 640+delta.y/scale,Depth);
+		return new Vector3(designSize.x+delta.x/scale, designSize.y+delta.y/scale,Depth);
 			
 	}
 
