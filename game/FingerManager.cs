@@ -216,10 +216,7 @@ public class FingerManager : MonoBehaviour
 	{
         // l outside 0–31 is not masked here, unlike in TurnLayerOn and TurnLayerOff, so C# shift
         // rules wrap it modulo 32.
-        int i = (1<<l);
-        int j = (int)this.Culling;
-        bool k = (j & i) != 0;
-        return k;
+        return ((int)this.Culling & (1<<l)) != 0;
 	}
     public void TurnLayerOff(int l)
     {

@@ -163,7 +163,7 @@ public class SoundManager : MonoBehaviour
 	{
 		for (int i = 0; i < sfxsource.Length; i++)
 		{
-			sfxsource[i].volume = this._sfx*1f;
+			sfxsource[i].volume = this._sfx;
 		}
 	}
 	void _updateMasterVolume()
