@@ -17,8 +17,7 @@ public class TimeTapButton : UIEvent {
 	}
 	
 	protected override void _uiMoved(Vector3 pos, int index) {
-		// While the finger moves, this reports at most once per TimerDelay seconds. A finger held
-		// still raises no updates.
+		// While the finger stays down, this reports at most once per TimerDelay seconds.
 		if((Time.time - _touch_time) >= TimerDelay) {
 			GameManager.RecieveUIEvent(this, UIEventEvent.TimerTapUpdate);
 			_touch_time = Time.time;

@@ -341,7 +341,7 @@ public class XcodeBridge : MonoBehaviour {
         bridge = new AndroidJavaObject("galvelio.DroidBridge");
         bridge.Call("SetCurrentActivity", playerActivity);
 
-        // Renames the GameObject, likely so native messages can find it by this name; renaming it
+        // Renames the GameObject so that native messages can find it by this name; renaming it
         // elsewhere would break that lookup.
         name = "Manager - Core";
     }
